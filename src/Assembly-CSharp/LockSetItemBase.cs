@@ -1,0 +1,115 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class LockSetItemBase : LockBase {
+    public string[] m_ItemNames;
+    public Sprite[] m_ItemSprites;
+    public bool m_CanGet;
+    private int[] m_MyKey;
+    private Window_Bag m_Bag;
+    public AudioSource OpenDoor;
+    protected override void CloseInit()
+    {
+        m_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+
+        m_MyKey = new int[m_Triggers.Length];
+        for (int i = 0; i < m_MyKey.Length; i++)
+        {
+            int value = GameDataManager.GetMissionData(m_OpreationName + "Set" + i, -1);
+            m_MyKey[i] = value;
+        }
+
+        if (m_CanGet)
+        {
+            for (int i = 0; i < m_MyKey.Length; i++)
+            {
+                if (m_MyKey[i] == -1)
+                    continue;
+
+                m_Triggers[i].sprite = m_ItemSprites[m_MyKey[i]];
+                m_Triggers[i].SetNativeSize();
+                m_Triggers[i].Visiable();
+            }
+        }
+        else
+        {
+            for (int i = 0; i < m_MyKey.Length; i++)
+            {
+                if (m_MyKey[i] != -1)
+                {
+                    m_Triggers[i].Visiable(false);
+                }
+            }
+        }
+
+        base.CloseInit();
+    }
+
+    public override void Btn_TriggerClick(int index)
+    {
+        if (m_MyKey[index] == -1)
+        {
+            if (m_Bag.m_SelectedItem == null)
+                return;
+
+            string itemName = m_Bag.m_SelectedItem.m_Info.m_ItemName;
+            int rightIndex = 0;
+            bool isTrue = false;
+            for (int i = 0; i < m_ItemNames.Length; i++)
+            {
+                if (m_ItemNames[i] == itemName)
+                {
+                    rightIndex = i;
+                    isTrue = true;
+                    break;
+                }
+            }
+
+            if (!isTrue)
+                return;
+
+            if (m_CanGet)
+            {
+                m_Triggers[index].sprite = m_ItemSprites[rightIndex];
+                m_Triggers[index].SetNativeSize();
+                m_Triggers[index].Show();    
+            }
+            else
+            {
+                if (rightIndex != index)
+                    return;
+                m_Triggers[index].Show(false);
+            }
+            GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, rightIndex.ToString());
+            m_Bag.UseItem(true);
+            m_MyKey[index] = rightIndex;
+
+            for (int i = 0; i < m_MyKey.Length; i++)
+            {
+                if (m_MyKey[i] != i)
+                    return;
+            }
+
+            if (OpenDoor != null)
+            {
+                OpenDoor.Play();
+                StartCoroutine(lockOpen());
+            }
+        }
+        else
+        {
+            ItemInfo itemInfo = GameDataManager.GetItemInfo(m_ItemNames[m_MyKey[index]]);
+            m_Bag.GetItem(itemInfo, true, true);
+            GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, string.Empty);
+            m_MyKey[index] = -1;
+            m_Triggers[index].Hide();
+        }
+    }
+    
+    IEnumerator lockOpen()
+    {
+        yield return new WaitForSeconds(1);
+        LockOpen();
+    }
+}

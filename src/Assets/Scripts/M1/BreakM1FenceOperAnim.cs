@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.Events;
+public class BreakM1FenceOperAnim : OperationAnimaion
+{
+    public UnityEvent m_Event = new UnityEvent();
+
+    public override void CompleteTween()
+    {
+        base.CompleteTween();
+        m_Event.Invoke();
+        GameObject.Find("BtnBorad").GetComponent<M1BgBlink>().PlayBlink();
+
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Window_Pause : WindowBase
+{
+    public Image m_MaskImage;
+    public RectTransform m_BgTrans;
+
+    public override void Init(WindowName Name)
+    {
+        base.Init(Name);
+        m_BgTrans.sizeDelta = UIRoot.Instance.m_FullScreenSize;
+    }
+
+    public override void Open()
+    {
+        base.Open();
+        AdManager.Instance.ShowCenterBanner();
+        m_MaskImage.enabled = true;
+    }
+
+    public override void Close()
+    {
+        base.Close();
+        if (m_MaskImage.enabled)
+        {
+            AdManager.Instance.Hiden();
+        }
+    }
+
+    public void Btn_AdClick()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.button);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=YOUR_APP_PACKAGE_ID");
+    }
+}
