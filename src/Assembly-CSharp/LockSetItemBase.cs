@@ -101,7 +101,7 @@ public class LockSetItemBase : LockBase {
         {
             ItemInfo itemInfo = GameDataManager.GetItemInfo(m_ItemNames[m_MyKey[index]]);
             m_Bag.GetItem(itemInfo, true, true);
-            GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, string.Empty);
+            GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, "-1");
             m_MyKey[index] = -1;
             m_Triggers[index].Hide();
         }

@@ -127,7 +127,7 @@ public class LockSetItemAnim : LockBase
 		{
 			ItemInfo iteminfo = GameDataManager.GetItemInfo(this.m_ItemNames[this.m_MyKey[index]]);
 			this.m_Bag.GetItem(iteminfo, true, true);
-			GameDataManager.SaveMissionData(this.m_OpreationName + "Set" + index, string.Empty);
+			GameDataManager.SaveMissionData(this.m_OpreationName + "Set" + index, "-1");
 			this.m_MyKey[index] = -1;
 			this.m_Triggers[index].Hide();
 		}

@@ -4,6 +4,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using AnimType1 = AnimType;
 
 [Serializable]
 public class AnimationInfo1

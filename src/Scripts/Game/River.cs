@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class River : OperationItem
+public class River : OperationAnim
 {
 	public DOTweenAnimation waggle;
 

@@ -39,3 +39,14 @@ public class AnimationInfo
     /// </summary>
     public float m_Alpha=1;
 }
+
+/// <summary>
+/// 动画类型
+/// </summary>
+public enum AnimType
+{
+    Move,
+    PunchRotate,
+    Rotate,
+    Alpha
+}

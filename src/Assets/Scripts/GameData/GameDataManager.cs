@@ -191,7 +191,7 @@ public static class GameDataManager
             m_SettingDic = SettingJson.ToDictionary();
         }
     }
-    public static string GetSetttingData(string Key, string defaultValue = "")
+    public static string GetSetttingData(string Key, string defaultValue)
     {
         string value;
         if (m_SettingDic.TryGetValue(Key,out value))

@@ -29,7 +29,7 @@ public class BeginGame : MonoBehaviour
     }
     private void OnEnable()
     {
-        if (GameDataManager.GetSetttingData("Mission0Finish"))
+        if (GameDataManager.GetSetttingData("Mission1Finish"))
         {
             SoundManager.Instance.PlayEffect(SoundName.footSteps);
         }

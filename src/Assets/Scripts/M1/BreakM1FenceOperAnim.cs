@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
-public class BreakM1FenceOperAnim : OperationAnimaion
+public class BreakM1FenceOperAnim : OperationAnim
 {
     public UnityEvent m_Event = new UnityEvent();
 

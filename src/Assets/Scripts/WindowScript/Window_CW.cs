@@ -86,7 +86,7 @@ public class Window_CW : WindowBase
         OpenCWYesNo();
         m_YesCallback = () =>
         {
-            Application.OpenURL(AdConst.LikeUrl);
+            Application.OpenURL(AppConst.LikeUrl);
         };
         m_CancelCallback = () =>
         {
@@ -169,7 +169,7 @@ public class Window_CW : WindowBase
         OpenCWYesNo();
         m_YesCallback = () =>
         {
-            Application.OpenURL(AdConst.LikeUrl);
+            Application.OpenURL(AppConst.LikeUrl);
             GameDataManager.Gold += Num;
             GameDataManager.IsAppraise = true;
             CoroutineManager.Instance.DelayStart(1f, () =>

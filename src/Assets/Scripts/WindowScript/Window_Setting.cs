@@ -111,13 +111,13 @@ public class Window_Setting : WindowBase
     public void Btn_Like()
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
-        Application.OpenURL(AdConst.LikeUrl);
+        Application.OpenURL(AppConst.LikeUrl);
     }
 
     public void Btn_MoreGame()
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
-        Application.OpenURL(AdConst.MoreGameUrl);
+        Application.OpenURL(AppConst.MoreGameUrl);
     }
 
     public void Btn_Store()

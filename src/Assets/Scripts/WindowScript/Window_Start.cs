@@ -121,13 +121,13 @@ public class Window_Start : WindowBase
     public void Btn_Like()
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
-        Application.OpenURL(AdConst.LikeUrl);
+        Application.OpenURL(AppConst.LikeUrl);
     }
 
     public void Btn_MoreGame()
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
-        Application.OpenURL(AdConst.MoreGameUrl);
+        Application.OpenURL(AppConst.MoreGameUrl);
     }
 
     public void Btn_Privacy()
@@ -149,6 +149,7 @@ public class Window_Start : WindowBase
     public void Btn_Restore()
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
+        IAPManager.Instance.RestoreTransaction();
     }
 
     public void Btn_MissionNext(int value)

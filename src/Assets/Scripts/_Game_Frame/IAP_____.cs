@@ -56,9 +56,9 @@ public class IAPManager : IStoreListener
             Init();return;
         }
         IAPLoading.Instance.StartLoading();
-        DelayCallAction.Instance.RemoveCoroutine("DelayShowPause");
+        CoroutineManager.Instance.RemoveCoroutine("DelayShowPause");
         m_IsPurchasing = true;
-        DelayCallAction.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
+        CoroutineManager.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
         m_controller.InitiatePurchase(ProductId);
     }
 
@@ -89,9 +89,9 @@ public class IAPManager : IStoreListener
     public void RestoreTransaction()
     {
         IAPLoading.Instance.StartLoading();
-        DelayCallAction.Instance.RemoveCoroutine("DelayShowPause");
+        CoroutineManager.Instance.RemoveCoroutine("DelayShowPause");
         m_IsPurchasing = true;
-        DelayCallAction.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
+        CoroutineManager.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
     }
 
     #region IStoreListener
@@ -110,12 +110,12 @@ public class IAPManager : IStoreListener
 
     PurchaseProcessingResult IStoreListener.ProcessPurchase(PurchaseEventArgs e)
     {
-        DelayCallAction.Instance.RemoveCoroutine("PurchaseFailed");
+        CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
         string ProductId = e.purchasedProduct.definition.id;
         if(onPaySuccess!=null)
         onPaySuccess(true, ProductId);
         IAPLoading.Instance.StopLoading();
-        DelayCallAction.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
+        CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
 
         return PurchaseProcessingResult.Complete;
     }
@@ -124,7 +124,7 @@ public class IAPManager : IStoreListener
     {
         if (onPaySuccess != null)
             onPaySuccess(false, string.Empty);
-        DelayCallAction.Instance.RemoveCoroutine("PurchaseFailed");
+        CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
         IAPLoading.Instance.StopLoading();
     }
 
@@ -133,7 +133,7 @@ public class IAPManager : IStoreListener
     private System.Collections.IEnumerator PurchaseFailed(float time)
     {
         yield return new WaitForSeconds(time);
-        DelayCallAction.Instance.AddCoroutine("DelayShowPause", DelayShowPause());        
+        CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());        
     }
 
     private System.Collections.IEnumerator DelayShowPause()

@@ -106,7 +106,7 @@ public class M9SetItem : LockBase
 		{
 			var t = GameDataManager.GetItemInfo(m_ItemNames[m_MyKey[index]]);
 			m_Bag.GetItem(t);
-			GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, string.Empty);
+			GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, "-1");
 			m_MyKey[index] = -1;
 			m_Triggers[index].Hide();
 		}

@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 
-public class GaveWater : OperationAnimaion
+public class GaveWater : OperationAnim
 {
    private  bool isPlay;
     public override void CompleteTween()

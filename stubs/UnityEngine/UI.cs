@@ -1,0 +1,141 @@
+// Stand-in for Unity's UnityEngine.UI (uGUI) and UnityEngine.Events: plain working replacement, not Unity's code.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : MonoBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] bool m_RaycastTarget = true;
+
+        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+
+        public virtual void SetNativeSize()
+        {
+        }
+    }
+
+    public class Image : Graphic
+    {
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] float m_AlphaHitTestMinimumThreshold;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public float alphaHitTestMinimumThreshold { get { return m_AlphaHitTestMinimumThreshold; } set { m_AlphaHitTestMinimumThreshold = value; } }
+
+        public override void SetNativeSize()
+        {
+            if (m_Sprite != null) rectTransform.sizeDelta = new Vector2(m_Sprite.textureRect.width, m_Sprite.textureRect.height);
+        }
+    }
+
+    public class Text : Graphic
+    {
+        [SerializeField] string m_Text = "";
+
+        public virtual string text { get { return m_Text; } set { m_Text = value; } }
+
+        // No font here: 14 units per character.
+        public virtual float preferredWidth { get { return 14f * (m_Text == null ? 0 : m_Text.Length); } }
+    }
+
+    public class Button : MonoBehaviour
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public enum MovementType { Unrestricted, Elastic, Clamped }
+
+        [SerializeField] MovementType m_MovementType = MovementType.Elastic;
+
+        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : MonoBehaviour
+    {
+        [SerializeField] float m_Spacing;
+
+        public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+
+    public class AspectRatioFitter : MonoBehaviour
+    {
+        [SerializeField] float m_AspectRatio = 1;
+
+        public float aspectRatio { get { return m_AspectRatio; } set { m_AspectRatio = value; } }
+    }
+
+    public class GraphicRaycaster : BaseRaycaster
+    {
+        // The active, enabled, raycastTarget Graphics under this object whose rectangle holds the point, topmost (last drawn) first.
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            var hits = new List<Graphic>();
+            if (gameObject.activeInHierarchy) Collect(transform, eventData.position, hits);
+            for (int i = hits.Count - 1; i >= 0; i--) resultAppendList.Add(new RaycastResult { gameObject = hits[i].gameObject });
+        }
+
+        static void Collect(Transform t, Vector2 point, List<Graphic> hits)
+        {
+            if (!t.gameObject.activeSelf) return;
+            foreach (Component c in t.gameObject.m_Components)
+                if (c is Graphic g && g.enabled && g.raycastTarget && Contains(g.rectTransform, point)) hits.Add(g);
+            foreach (Transform child in t.m_Children) Collect(child, point, hits);
+        }
+
+        static bool Contains(RectTransform r, Vector2 point)
+        {
+            Vector3 center = r.position, scale = r.lossyScale;
+            Vector2 size = r.sizeDelta;
+            return Math.Abs(point.x - center.x) <= size.x * Math.Abs(scale.x) / 2 && Math.Abs(point.y - center.y) <= size.y * Math.Abs(scale.y) / 2;
+        }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> m_Calls = new List<UnityAction>();
+
+        public UnityEvent()
+        {
+        }
+
+        public void AddListener(UnityAction call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in m_Calls.ToArray()) call();
+        }
+    }
+}
