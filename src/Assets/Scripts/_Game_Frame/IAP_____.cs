@@ -126,6 +126,7 @@ public class IAPManager : IStoreListener
             onPaySuccess(false, string.Empty);
         CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
         IAPLoading.Instance.StopLoading();
+        CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
     }
 
     #endregion
@@ -133,6 +134,7 @@ public class IAPManager : IStoreListener
     private System.Collections.IEnumerator PurchaseFailed(float time)
     {
         yield return new WaitForSeconds(time);
+        IAPLoading.Instance.StopLoading();
         CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());        
     }
 
