@@ -113,7 +113,7 @@ public class M6Chat : MonoBehaviour
             Window_Chat.GetWindow().StartChat("11", M6ChatComplete, true);
         }
         //第四关剧情未播放，进入第五关
-        if(GameDataManager.GetOpreationData("FirstToM6")&&!GameDataManager.GetOpreationData("GhostHasPlay")&&!GameDataManager.GetOpreationData("Mission6Chat"))
+        else if(GameDataManager.GetOpreationData("FirstToM6")&&!GameDataManager.GetOpreationData("GhostHasPlay")&&!GameDataManager.GetOpreationData("Mission6Chat"))
         {
             SoundManager.Instance.PlayBGM(SoundName.ghostAppearBgm);
             Window_Chat.GetWindow().StartChat("11", M6ChatComplete, true);

@@ -164,7 +164,7 @@ public class BeginGame : MonoBehaviour
             BtnTrunk.raycastTarget = true;
             guide05(noArg);
         }
-        else if (GameDataManager.GetOpreationData("EyesEnd") && !GameDataManager.GetOpreationData("guide06") && !GameDataManager.GetSetttingData("HasGuide"))
+        else if (GameDataManager.GetOpreationData("EyesEnd") && !GameDataManager.GetOpreationData("guide07") && !GameDataManager.GetSetttingData("HasGuide"))
         {
             SoundManager.Instance.PlayBGM(SoundName.bgm);
             LoopDrive.SetActive(false);
