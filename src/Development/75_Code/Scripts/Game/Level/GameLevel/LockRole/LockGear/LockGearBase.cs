@@ -120,6 +120,7 @@ public class LockGearBase : LockBase
         for (int i = 0; i < m_Triggers.Length; ++i)
         {
             m_Triggers[i].rectTransform.position = m_BeginTrans[i];
+            m_Triggers[i].raycastTarget = true;
         }
     }
     public override void LockOpen()
