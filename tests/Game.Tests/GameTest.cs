@@ -29,7 +29,7 @@ public abstract class GameTest : IDisposable
             File.WriteAllText(Path.Combine(Save, "Setting"), JsonUtility.ToJson(new SerializationDictionary<string, string>(setting)));
         }
         GameDataManager.DeleteMissionDic();
-        GameDataManager.SaveTime = GameDataManager.OtherOpen = GameDataManager.HasEndGame = false;
+        GameDataManager.SaveTime = GameDataManager.OtherOpen = GameDataManager.HasEndGame = AdManager.IsBuyAd = false;
         Errors.Clear();
         Boot.Start(Save);
         Application.logMessageReceived += (condition, stack, type) =>

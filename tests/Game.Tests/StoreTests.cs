@@ -8,11 +8,6 @@ public class StoreTests : GameTest
 {
     readonly List<string> Log = new List<string>();
 
-    public StoreTests()
-    {
-        AdManager.IsBuyAd = false;
-    }
-
     void Play(bool firstGame = true)
     {
         Launch(firstGame);
@@ -174,7 +169,6 @@ public class StoreTests : GameTest
         store.Close();
         OpenStore();
         Assert.False(AdManager.Instance.m_BottomBannerShown);
-        AdManager.IsBuyAd = false;
         Play(false);
         Window<Window_Start>(WindowName.Window_Start).Btn_Store();
         Assert.False(Item(Window<Window_Store>(WindowName.Window_Store), "com.huangcun.giftcoin50", true).gameObject.activeSelf);
@@ -232,7 +226,6 @@ public class StoreTests : GameTest
         MissionManager.Instance.OpenPanel(panel);
         Assert.False(AdManager.Instance.m_BottomBannerShown);
         Assert.DoesNotContain("Ad: interstitial", Log);
-        AdManager.IsBuyAd = false;
         Assert.Empty(Errors);
     }
 
