@@ -1,4 +1,7 @@
-// The start: Unity's player loop for the game, on a save folder: dotnet run --project host -- <save folder> [seconds]
+// The start: Unity's player loop for the game, on a save folder:
+//   dotnet run --project host -- <save folder> [seconds] [Window_X.Btn_Y ...]
+// runs the given game time, then presses each named window button in turn (as a player's click), running the same
+// time after each, and prints what is shown.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -10,6 +13,21 @@ public static class Program
         string save = args.Length > 0 ? args[0] : "save";
         float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 5;
         Boot.Start(save);
+        Run(seconds);
+        for (int i = 2; i < args.Length; i++)
+        {
+            string[] press = args[i].Split('.');
+            WindowName name = (WindowName)Enum.Parse(typeof(WindowName), press[0]);
+            WindowBase window = WindowManager.Instance.GetWindow<WindowBase>(name);
+            Console.WriteLine("press: " + args[i]);
+            window.GetType().GetMethod(press[1], Type.EmptyTypes).Invoke(window, null);
+            Run(seconds);
+        }
+        Console.WriteLine("Game ran; save folder: " + System.IO.Path.GetFullPath(save));
+    }
+
+    static void Run(float seconds)
+    {
         for (float t = 0; t < seconds; t += 1 / 30f)
         {
             EngineHost.Frame(1 / 30f);
@@ -23,6 +41,5 @@ public static class Program
                 Console.WriteLine("shown: " + root.GetChild(i).name);
             }
         }
-        Console.WriteLine("Game ran " + seconds + " s; save folder: " + System.IO.Path.GetFullPath(save));
     }
 }
