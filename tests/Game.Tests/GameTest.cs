@@ -53,6 +53,16 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>
+    /// The value saved under key in a save file of the settings' or a mission's shape, or null
+    /// </summary>
+    protected string Saved(string file, string key)
+    {
+        string value;
+        JsonUtility.FromJson<SerializationDictionary<string, string>>(File.ReadAllText(Path.Combine(Save, file))).ToDictionary().TryGetValue(key, out value);
+        return value;
+    }
+
     protected static T Window<T>(WindowName name) where T : WindowBase
     {
         return WindowManager.Instance.GetWindow<T>(name);

@@ -14,13 +14,6 @@ public class StartScreenTests : GameTest
         return now == null ? (MissionName?)null : now.m_MissionName;
     }
 
-    string Saved(string file, string key)
-    {
-        string value;
-        JsonUtility.FromJson<SerializationDictionary<string, string>>(File.ReadAllText(Path.Combine(Save, file))).ToDictionary().TryGetValue(key, out value);
-        return value;
-    }
-
     static bool Played(SoundName name)
     {
         object clips = typeof(SoundManager).GetField("m_Clips", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SoundManager.Instance);

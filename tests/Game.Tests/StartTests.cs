@@ -6,11 +6,6 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-    Dictionary<string, string> SavedSetting()
-    {
-        return JsonUtility.FromJson<SerializationDictionary<string, string>>(File.ReadAllText(Path.Combine(Save, "Setting"))).ToDictionary();
-    }
-
     [Fact]
     public void FirstLaunchStartsMission1()
     {
@@ -22,24 +17,23 @@ public class StartTests : GameTest
         MissionBase mission = MissionManager.Instance.m_MissionNow;
         Assert.Equal(MissionName.Mission1, mission.m_MissionName);
         Assert.True(mission.gameObject.activeInHierarchy);
-        Dictionary<string, string> setting = SavedSetting();
-        Assert.Equal("1", setting["FirstGame"]);
-        Assert.Equal("0", setting["LastMission"]);
-        Assert.Equal("1", setting["Mission0"]);
-        Assert.False(string.IsNullOrEmpty(setting["InstallTime"]));
+        Assert.Equal("1", Saved("Setting", "FirstGame"));
+        Assert.Equal("0", Saved("Setting", "LastMission"));
+        Assert.Equal("1", Saved("Setting", "Mission0"));
+        Assert.False(string.IsNullOrEmpty(Saved("Setting", "InstallTime")));
     }
 
     [Fact]
     public void SecondLaunchWaitsOnStartScreen()
     {
         Launch();
-        string installTime = SavedSetting()["InstallTime"];
+        string installTime = Saved("Setting", "InstallTime");
         Launch();
         Assert.Empty(Errors);
         Assert.True(Window<Window_Start>(WindowName.Window_Start).gameObject.activeSelf);
         Assert.Null(Window<Window_Common>(WindowName.Window_Common));
         Assert.Null(MissionManager.Instance.m_MissionNow);
-        Assert.Equal(installTime, SavedSetting()["InstallTime"]);
+        Assert.Equal(installTime, Saved("Setting", "InstallTime"));
     }
 
     [Fact]
@@ -52,7 +46,7 @@ public class StartTests : GameTest
         Assert.True(UIRoot.Instance.m_FloatingText.gameObject.activeInHierarchy);
         Assert.Equal("设置存档损坏！", UIRoot.Instance.m_FloatingText.text);
         Assert.Equal(MissionName.Mission1, MissionManager.Instance.m_MissionNow.m_MissionName);
-        Assert.Equal("1", SavedSetting()["FirstGame"]);
+        Assert.Equal("1", Saved("Setting", "FirstGame"));
     }
 
     [Fact]
