@@ -190,6 +190,12 @@ public class StoreTests : GameTest
         Play(false);
         Assert.Equal(30, IAPManager.Instance.IAP_Config.GetBuyNumByProduct_ID("com.huangcun.coin30"));
         Assert.True(IAPManager.Instance.IAP_Config.IsRemoveADProduct_ID("com.huangcun.removead"));
+        IAPManager fresh = new IAPManager();
+        int answers = 0;
+        fresh.BuyProduct("com.huangcun.coin10", (paid, id) => answers++);
+        Assert.Equal(0, answers);
+        fresh.BuyProduct("com.huangcun.coin10", (paid, id) => answers++);
+        Assert.Equal(1, answers);
         Window<Window_Start>(WindowName.Window_Start).Btn_Restore();
         Assert.True(IAPLoading.Instance.m_MaskImage.gameObject.activeSelf);
         EngineHost.ApplicationPause(false);
