@@ -59,6 +59,8 @@ public class StartScreenTests : GameTest
         Launch();
         MissionBase mission1 = MissionManager.Instance.m_MissionNow;
         GameDataManager.SaveOperationData("Rouse", MissionName.Mission1);
+        GameDataManager.SaveGetBagData("M1GreenBadge");
+        GameDataManager.SaveOperationData("Rouse");
         Assert.True(File.Exists(Path.Combine(Save, "Mission1")));
         GameManager.Instance.BackToStart();
         Start.Btn_DeleteMissionInfo();
@@ -72,6 +74,8 @@ public class StartScreenTests : GameTest
         Assert.True(mission1 == null);
 
         Start.Btn_OpenMissionPanel();
+        Assert.Empty(GameDataManager.m_BagData);
+        Assert.False(GameDataManager.GetOpreationData("Rouse"));
         GameDataManager.SaveGetBagData("M1GreenBadge");
         GameDataManager.SaveMissionData("Chapter", "2");
         GameDataManager.Gold = 5;

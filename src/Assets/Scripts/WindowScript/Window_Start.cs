@@ -96,6 +96,9 @@ public class Window_Start : WindowBase
     public void DeleteSave()
     {
         GameDataManager.ClearMissionDatas(m_SelectIndex);
+        FileManager.DeleteFile("BagData");
+        FileManager.DeleteFile("Misssion");
+        GameDataManager.DeleteMissionDic();
         MissionManager.Instance.ClearAll();
         GameDataManager.LastMission = -1;
     }
