@@ -97,6 +97,14 @@ public class StoreTests : GameTest
         store.Btn_FreeGold();
         Assert.Equal("今天的视频已经看完了，明天再来吧。", CW().m_CWContent.text);
         Assert.True(CW().m_CWOkGo.activeSelf);
+        Play(false);
+        Window<Window_Start>(WindowName.Window_Start).Btn_Store();
+        store = Window<Window_Store>(WindowName.Window_Store);
+        store.Btn_FreeGold();
+        Assert.Equal("今天的视频已经看完了，明天再来吧。", CW().m_CWContent.text);
+        GameDataManager.SaveSetting("ADTime", (long.Parse(Saved("Setting", "InstallTime")) - 60 * 60 * 25).ToString());
+        store.Btn_FreeGold();
+        Assert.Equal("观看一段视频可获得1个金币，是否观看？", CW().m_CWContent.text);
         EngineHost.Frame(60 * 60 * 24 + 1);
         store.Btn_FreeGold();
         Assert.Equal("观看一段视频可获得1个金币，是否观看？", CW().m_CWContent.text);

@@ -26,6 +26,7 @@ public class GameManager : MonoBehaviour
             DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
             GameDataManager.SaveSetting("InstallTime", ((DateTime.Now.Ticks - startTime.Ticks) / 10000000).ToString());
         }
+        GameDataManager.ServerTime = (DateTime.Now.Ticks - TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0)).Ticks) / 10000000;
         // 新存档默认开声音（关掉时存的是空字符串，键还在）
         if (!GameDataManager.m_SettingDic.ContainsKey("OpenSound"))
         {
