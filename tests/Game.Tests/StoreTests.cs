@@ -186,8 +186,11 @@ public class StoreTests : GameTest
     public void PromotionEnds()
     {
         Play();
+        GameDataManager.SaveSetting("InstallTime", (long.Parse(Saved("Setting", "InstallTime")) - 20).ToString());
+        Run(20);
         StoreItem gift = Item(OpenStore(), "com.huangcun.giftcoin50", true);
         Assert.True(gift.gameObject.activeSelf);
+        Assert.StartsWith("03:59:3", Text(gift, "TimeText"));
         EngineHost.Frame(4 * 60 * 60);
         Assert.False(gift.gameObject.activeSelf);
     }

@@ -29,7 +29,7 @@ public class StoreItem : MonoBehaviour {
             long t = (System.DateTime.Now.Ticks - startTime.Ticks) / 10000000;
             string st = GameDataManager.GetSetttingData("InstallTime", t.ToString());
             long installTime = long.Parse(st);
-            m_TimeLeft = 14400 - (t - installTime);
+            m_TimeLeft = 14400 - (t - installTime) + Time.realtimeSinceStartup;
             if (m_TimeLeft < 0 || GameDataManager.GetSetttingData("BuyPromotion", false))
             {
                 gameObject.SetActive(false);
