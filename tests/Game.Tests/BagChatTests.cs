@@ -354,6 +354,7 @@ public class BagChatTests : GameTest
         Assert.Equal(new[] { "M7Yin" }, GameDataManager.m_BagData);
 
         river.m_NeedSelectItemName = string.Empty;
+        river.m_CanRewind = true;
         Click(river);
         Run(1.1f);
         Assert.Equal(0f, boat.anchoredPosition.x);
@@ -372,6 +373,8 @@ public class BagChatTests : GameTest
         fence.m_OpreationName = "RiverOp";
         fence.gameObject.SetActive(true);
         fence.Init();
+        Click(fence);
+        Run(1.1f);
         Assert.Equal(50f, blink.m_ImageBg1.rectTransform.anchoredPosition.x);
         Assert.True(GameDataManager.GetOpreationData("PlayBlink"));
         Assert.Empty(Errors);

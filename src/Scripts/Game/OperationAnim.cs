@@ -79,7 +79,7 @@ public class OperationAnim : OperationBase, IPointerClickHandler, IEventSystemHa
 			}
 			return;
 		}
-		if (this.m_Value == 1)
+		if (this.m_Value == 1 && this.m_CanRewind)
 		{
 			base.gameObject.GetComponent<Image>().raycastTarget = false;
 			for (int i = 0; i < this.m_GetItemNames.Length; i++)
@@ -94,7 +94,7 @@ public class OperationAnim : OperationBase, IPointerClickHandler, IEventSystemHa
 			this.m_Value = 0;
 			this.m_Tweener.PlayBackwards();
 		}
-		else
+		else if (this.m_Value == 0)
 		{
 			base.gameObject.GetComponent<Image>().raycastTarget = false;
 			this.m_Tweener.PlayForward();
