@@ -71,6 +71,8 @@ public static class Boot
     {
         GameObject prefab = Build(name, typeof(GameManager).Assembly.GetType(name));
         EngineHost.RegisterPrefab(name, prefab);
+        // Unity saves mission prefabs active, so an instance is active from Instantiate
+        prefab.SetActive(Enum.IsDefined(typeof(MissionName), name));
     }
 
     /// <summary>

@@ -284,6 +284,12 @@ public class MissionTests : GameTest
         Assert.True(blink.ToM2.raycastTarget);
         Assert.Equal(new[] { "28" }, Chats);
         Assert.Empty(Errors);
+
+        blink = Enter(FenceScene);
+        Run(4);
+        Assert.Equal(0f, Now.transform.Find("Fence").GetComponent<Image>().color.a);
+        Assert.Equal(0f, blink.m_ImageBg1.color.a);
+        Assert.Empty(Errors);
     }
 
     [Fact]
