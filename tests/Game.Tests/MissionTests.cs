@@ -552,6 +552,7 @@ public class MissionTests : GameTest
         Talk();
         Run(1.2f);
         Talk();
+        Assert.NotEqual(LanguageManager.Instance.GetText("2051"), d.m_Text.text);
         Run(2.2f);
         Assert.Equal(LanguageManager.Instance.GetText("2051"), d.m_Text.text);
         Assert.True(d.BackStart.raycastTarget);

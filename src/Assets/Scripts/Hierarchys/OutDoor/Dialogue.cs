@@ -99,7 +99,7 @@ public class Dialogue : MonoBehaviour {
         SoundManager.Instance.PlayBGM(SoundName.bgm);
         SoundManager.Instance.PlayEffect(SoundName.lastroom);
         m_Text.enabled = true;
-        m_Text.text = LanguageManager.Instance.GetText("2051");
+        m_Text.text = string.Empty;
         GameDataManager.SaveOperationData("M9OutDoor");
         GameDataManager.HasEndGame = true;
 
