@@ -284,6 +284,12 @@ public class MissionTests : GameTest
         Assert.True(blink.ToM2.raycastTarget);
         Assert.Equal(new[] { "28" }, Chats);
         Assert.Empty(Errors);
+
+        blink = Enter(FenceScene);
+        Run(4);
+        Assert.Equal(0f, Now.transform.Find("Fence").GetComponent<Image>().color.a);
+        Assert.Equal(0f, blink.m_ImageBg1.color.a);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -546,6 +552,7 @@ public class MissionTests : GameTest
         Talk();
         Run(1.2f);
         Talk();
+        Assert.NotEqual(LanguageManager.Instance.GetText("2051"), d.m_Text.text);
         Run(2.2f);
         Assert.Equal(LanguageManager.Instance.GetText("2051"), d.m_Text.text);
         Assert.True(d.BackStart.raycastTarget);
