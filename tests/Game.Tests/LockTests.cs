@@ -254,6 +254,7 @@ public class LockTests : GameTest
             t.Btn_TriggerClick(1);
             Run(0.7f);
             Assert.False(t.m_LockOpend);
+            Assert.False(t.m_Triggers[1].raycastTarget);
             Assert.Equal(1, t.LightImage[0].color.a);
         });
         Assert.Equal(180, m.m_Triggers[1].rectTransform.localEulerAngles.z, 1);

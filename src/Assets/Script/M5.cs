@@ -206,7 +206,7 @@ public class M5Rotate : LockBase
             LightImage[i].Show();
         }
         //全部失去点击事件
-        for(int i=0;i<m_Triggers.Length-1;i++)
+        for(int i=0;i<m_Triggers.Length;i++)
         {
             m_Triggers[i].raycastTarget = false;
         }
