@@ -396,8 +396,8 @@ public class LockTests : GameTest
             return t;
         }, t =>
         {
-            Drag(t.m_Rocker, 300, 0);
-            Assert.Equal(new Vector2(100, 0), t.m_Rocker.m_trans.anchoredPosition);
+            Drag(t.m_Rocker, -300, 0);
+            Assert.Equal(new Vector2(-100, 0), t.m_Rocker.m_trans.anchoredPosition);
             Drag(t.m_Rocker, 0, -300);
             Assert.Equal(Vector2.zero, t.m_Rocker.m_trans.anchoredPosition);
         }, t => { Drag(t.m_Rocker, 300, 0); Drag(t.m_Rocker, 0, 300); });

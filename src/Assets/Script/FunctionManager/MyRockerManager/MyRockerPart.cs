@@ -143,7 +143,8 @@ public class RockerPart : DragBase
         m_Trigger.raycastTarget = true;
         m_NowColIndex = m_DefaultColIndex;
         m_NowRowIndex = m_DefaultRowIndex;
-        m_trans.anchoredPosition = m_DefaultPos;
+        m_RegionPos = m_trans.anchoredPosition = m_DefaultPos;
+        CalculateMinMax();
     }
     /// <summary>
     /// 计算当前有效遥杆移动坐标
