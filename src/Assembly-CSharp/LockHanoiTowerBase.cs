@@ -23,6 +23,7 @@ public class LockHanoiTowerBase : LockBase
             for (int j = 0; j < info.m_Key.Length; j++)
             {
                 m_Parts[info.m_Key[j]].m_trans.SetParent(info.m_VerticalLayout);
+                m_Parts[info.m_Key[j]].m_trans.SetAsFirstSibling();
             }
         }
 

@@ -381,6 +381,7 @@ public class LockTests : GameTest
             Drag(parts[1], 300, 0);
         });
         Assert.Same(l.m_Infos[2].m_VerticalLayout, parts[0].transform.parent);
+        Assert.Same(parts[1].transform, l.m_Infos[2].m_VerticalLayout.GetChild(0));
         Assert.False(parts[1].GetComponent<Image>().raycastTarget);
     }
 
