@@ -254,6 +254,7 @@ public class LockTests : GameTest
             t.Btn_TriggerClick(1);
             Run(0.7f);
             Assert.False(t.m_LockOpend);
+            Assert.False(t.m_Triggers[1].raycastTarget);
             Assert.Equal(1, t.LightImage[0].color.a);
         });
         Assert.Equal(180, m.m_Triggers[1].rectTransform.localEulerAngles.z, 1);
@@ -380,6 +381,7 @@ public class LockTests : GameTest
             Drag(parts[1], 300, 0);
         });
         Assert.Same(l.m_Infos[2].m_VerticalLayout, parts[0].transform.parent);
+        Assert.Same(parts[1].transform, l.m_Infos[2].m_VerticalLayout.GetChild(0));
         Assert.False(parts[1].GetComponent<Image>().raycastTarget);
     }
 
@@ -395,8 +397,8 @@ public class LockTests : GameTest
             return t;
         }, t =>
         {
-            Drag(t.m_Rocker, 300, 0);
-            Assert.Equal(new Vector2(100, 0), t.m_Rocker.m_trans.anchoredPosition);
+            Drag(t.m_Rocker, -300, 0);
+            Assert.Equal(new Vector2(-100, 0), t.m_Rocker.m_trans.anchoredPosition);
             Drag(t.m_Rocker, 0, -300);
             Assert.Equal(Vector2.zero, t.m_Rocker.m_trans.anchoredPosition);
         }, t => { Drag(t.m_Rocker, 300, 0); Drag(t.m_Rocker, 0, 300); });
