@@ -290,6 +290,7 @@ public class DragLockTests : GameTest
         Func<int> beams = () => l.parent.childCount;
         Assert.Equal(7, beams());
         Drag(mirror, 0, -60);
+        Drag(mirror, 0, 4);
         Assert.Equal(4, mirror.m_PosY);
         Assert.Equal(11, beams());
         Assert.False(l.m_LockOpend);

@@ -296,7 +296,7 @@ public class M8Game6 : LockBase
             float mbegin = m_trans.anchoredPosition.y - m_regionPos.y;
             if (Mathf.Abs(mbegin) < 10f)
             {
-                m_trans.anchoredPosition = m_regionPos;
+                mbegin = 0f;
             }
 
             int offset_n;
