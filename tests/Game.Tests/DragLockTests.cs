@@ -419,7 +419,9 @@ public class DragLockTests : GameTest
         l.Btn_TriggerClick(2);
         Assert.Equal(slot0, l.m_Triggers[1].rectTransform.position);
         Assert.Equal(l.trueOrderRectTransform[1].position, l.m_Triggers[2].rectTransform.position);
+        l.Btn_TriggerClick(2);
         PressReset();
+        Assert.Equal(Color.white, l.m_Triggers[2].GetComponent<Image>().color);
         Assert.Equal(l.trueOrderRectTransform[2].position, l.m_Triggers[2].rectTransform.position);
         l.Btn_TriggerClick(0);
         Assert.False(l.m_LockOpend);

@@ -49,6 +49,8 @@ public class M8Game8 : LockBase
             m_Triggers[i].transform.position = BeginPos[i];
             key[i] = beginKey[i];
         }
+        m_Triggers[Beforeindex].GetComponent<Image>().color = Color.white;
+        isChange = 0;
     }
     public override void Btn_TriggerClick(int index)
     {
