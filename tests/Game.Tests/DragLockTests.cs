@@ -563,9 +563,10 @@ public class DragLockTests : GameTest
         Assert.Empty(Errors);
     }
 
-    static GearGame GearMaze()
+    static GearGame GearMaze(string op = "GearGame")
     {
-        GearGame l = Pop<GearGame>("GearGame", true);
+        GearGame l = Pop<GearGame>(op, true);
+        l.gameObject.AddComponent<ComponentSkip>().m_Lock = l;
         l.MoveCoordinate = Images(l, 2, typeof(Coordinate)).Select(i => i.GetComponent<Coordinate>()).ToArray();
         RectTransform[] points = Images(l, 3).Select(i => i.rectTransform).ToArray();
         points[2].localPosition = new Vector3(30, -100, 0);
@@ -580,6 +581,7 @@ public class DragLockTests : GameTest
         {
             g.Axis = g.GetComponent<Image>();
         }
+        l.transform.localPosition = new Vector3(40, 25, 0);
         return Show(l);
     }
 
@@ -615,6 +617,11 @@ public class DragLockTests : GameTest
         Restart();
         l = GearMaze();
         Assert.True(l.m_LockOpend);
+        Assert.Equal(l.MoveCoordinate[1].DownRectTransform.position, l.mGameobject.position);
+        l = GearMaze("GearSkip");
+        GameDataManager.Gold = 5;
+        Window<Window_Common>(WindowName.Window_Common).Btn_Skip();
+        Window<Window_CW>(WindowName.Window_CW).Btn_CWYes();
         Assert.Equal(l.MoveCoordinate[1].DownRectTransform.position, l.mGameobject.position);
         Assert.Empty(Errors);
     }

@@ -18,7 +18,7 @@ public class GearGame : LockBase
         //第二次进入游戏界面时之间复位
         if (GameDataManager.GetOpreationData("GearGame"))
         {
-            mGameobject.transform.position = MoveCoordinate[1].DownRectTransform.anchoredPosition;
+            mGameobject.transform.position = MoveCoordinate[1].DownRectTransform.position;
 
         }
     }
@@ -33,7 +33,7 @@ public class GearGame : LockBase
     public override void LockOpen()
     {
         base.LockOpen();
-        mGameobject.transform.position = MoveCoordinate[1].DownRectTransform.anchoredPosition;
+        mGameobject.transform.position = MoveCoordinate[1].DownRectTransform.position;
     }
     public void Right()
     {
