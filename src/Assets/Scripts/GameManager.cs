@@ -21,12 +21,13 @@ public class GameManager : MonoBehaviour
         GameDataManager.Init();
         LanguageManager.Instance.GetLanguageInfo();
         IAPManager.Instance.Init();
+        // 没有服务器：用设备的Unix时间（秒），安装时间也按它记
+        DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
+        GameDataManager.ServerTime = (DateTime.Now.Ticks - startTime.Ticks) / 10000000;
         if (string.IsNullOrEmpty(GameDataManager.GetSetttingData("InstallTime", string.Empty)))
         {
-            DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
-            GameDataManager.SaveSetting("InstallTime", ((DateTime.Now.Ticks - startTime.Ticks) / 10000000).ToString());
+            GameDataManager.SaveSetting("InstallTime", GameDataManager.ServerTime.ToString());
         }
-        GameDataManager.ServerTime = (DateTime.Now.Ticks - TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0)).Ticks) / 10000000;
         // 新存档默认开声音（关掉时存的是空字符串，键还在）
         if (!GameDataManager.m_SettingDic.ContainsKey("OpenSound"))
         {
