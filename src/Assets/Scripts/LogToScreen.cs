@@ -8,7 +8,6 @@ using UnityEngine.UI;
 public class LogToScreen : MonoBehaviour
 {
     public bool m_DrawWindow = true;
-    public int m_MaxLines = 50;
     private List<string> m_Lines = new List<string>();
     private Text m_Text;
 
@@ -28,10 +27,6 @@ public class LogToScreen : MonoBehaviour
     private void OnLog(string condition, string stackTrace, LogType type)
     {
         m_Lines.Add(type + ": " + condition);
-        if (m_Lines.Count > m_MaxLines)
-        {
-            m_Lines.RemoveAt(0);
-        }
     }
 
     private void Update()
