@@ -62,9 +62,19 @@ public static class Boot
         }
         new GameObject("Main Camera", typeof(Camera));
         new GameObject("EventSystem", typeof(EventSystem));
-        // the boot scene's objects make their own parts
-        new GameObject("UIRoot", typeof(Guide), typeof(GraphicRaycaster), typeof(UIRoot));
-        new GameObject("GameManager", typeof(GameManager), typeof(SoundManager));
+        // the boot scene: the top bar holds its text and icon, the covers are black, the guide's mask half black
+        GameObject ui = Build("UIRoot", typeof(Guide), typeof(GraphicRaycaster), typeof(UIRoot));
+        UIRoot root = ui.GetComponent<UIRoot>();
+        Guide guide = ui.GetComponent<Guide>();
+        GameObject.Destroy(guide.m_FingerTrans.gameObject); // the finger image's own transform, which Guide.Awake takes
+        root.m_TopText.transform.SetParent(root.m_TopImage.transform, false);
+        root.m_TopItemIcon.transform.SetParent(root.m_TopImage.transform, false);
+        root.m_TopImage.rectTransform.anchoredPosition = new Vector2(0, root.m_FullScreenSize.y / 2 - 60);
+        root.m_TopImage.rectTransform.sizeDelta = new Vector2(800, 80);
+        root.m_LoadingImage.color = root.m_BlackImage.color = Color.black;
+        guide.m_MaskImage.color = new Color(0, 0, 0, 0.5f);
+        ui.SetActive(true);
+        Build("GameManager", typeof(GameManager), typeof(SoundManager)).SetActive(true);
     }
 
     static void RegisterPrefab(string name)

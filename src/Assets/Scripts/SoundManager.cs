@@ -62,18 +62,7 @@ public class SoundManager : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        if (m_ASBGM == null)
-            m_ASBGM = NewSource("BGM");
-        if (m_ASEffect == null)
-            m_ASEffect = NewSource("Effect");
         m_ASBGM.loop = true;
-    }
-
-    private AudioSource NewSource(string Name)
-    {
-        GameObject go = new GameObject(Name, typeof(AudioSource));
-        go.transform.SetParent(transform, false);
-        return go.GetComponent<AudioSource>();
     }
 
     private AudioClip GetClip(SoundName Name)

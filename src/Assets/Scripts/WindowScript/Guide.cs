@@ -23,19 +23,8 @@ public class Guide : MonoBehaviour
 
     private void Awake()
     {
-        if (m_MaskImage == null)
-        {
-            m_MaskImage = new GameObject("GuideMask", typeof(Image)).GetComponent<Image>();
-            m_MaskImage.transform.SetParent(transform, false);
-            m_MaskImage.color = new Color(0, 0, 0, 0.5f);
-        }
         m_MaskImage.gameObject.AddComponent<GuideMask>().m_Guide = this;
         m_MaskImage.gameObject.SetActive(false);
-        if (m_FingerImage == null)
-        {
-            m_FingerImage = new GameObject("Finger", typeof(Image)).GetComponent<Image>();
-            m_FingerImage.transform.SetParent(transform, false);
-        }
         m_FingerImage.raycastTarget = false;
         m_FingerTrans = m_FingerImage.rectTransform;
         m_FingerImage.gameObject.SetActive(false);

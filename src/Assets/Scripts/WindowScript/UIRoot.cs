@@ -34,41 +34,12 @@ public class UIRoot : MonoBehaviour
         Instance = this;
         m_GraphicRaycast = GetComponent<GraphicRaycaster>();
         m_Guide = GetComponent<Guide>();
-        if (m_TopImage == null)
-        {
-            m_TopImage = NewChild<Image>("Top", transform);
-            m_TopImage.rectTransform.anchoredPosition = new Vector2(0, m_FullScreenSize.y / 2 - 60);
-            m_TopImage.rectTransform.sizeDelta = new Vector2(800, 80);
-        }
-        if (m_TopText == null)
-            m_TopText = NewChild<Text>("TopText", m_TopImage.transform);
-        if (m_TopItemIcon == null)
-            m_TopItemIcon = NewChild<Image>("TopItemIcon", m_TopImage.transform);
-        if (m_FloatingText == null)
-            m_FloatingText = NewChild<Text>("FloatingText", transform);
-        if (m_LoadingImage == null)
-        {
-            m_LoadingImage = NewChild<Image>("Loading", transform);
-            m_LoadingImage.color = Color.black;
-        }
-        if (m_BlackImage == null)
-        {
-            m_BlackImage = NewChild<Image>("Black", transform);
-            m_BlackImage.color = Color.black;
-        }
         m_TopImage.raycastTarget = m_TopText.raycastTarget = m_TopItemIcon.raycastTarget = m_FloatingText.raycastTarget = false;
         m_LoadingImage.rectTransform.sizeDelta = m_BlackImage.rectTransform.sizeDelta = m_FullScreenSize;
         m_TopImage.gameObject.SetActive(false);
         m_FloatingText.gameObject.SetActive(false);
         m_LoadingImage.gameObject.SetActive(false);
         m_BlackImage.gameObject.SetActive(false);
-    }
-
-    private T NewChild<T>(string Name, Transform Parent) where T : Component
-    {
-        GameObject go = new GameObject(Name, typeof(T));
-        go.transform.SetParent(Parent, false);
-        return go.GetComponent<T>();
     }
 
     #region 顶部提示
