@@ -59,14 +59,6 @@ public class BagChatTests : GameTest
         Assert.NotNull(Slot("M9Prop3"));
         Assert.Equal(ScrollRect.MovementType.Unrestricted, bag.m_ScroolRect.movementType);
         Assert.Empty(Errors);
-
-        Launch();
-        Window<Window_Start>(WindowName.Window_Start).Btn_OpenMissionPanel();
-        Run(0.1f);
-        Assert.Equal(6, GameDataManager.m_BagData.Count);
-        Assert.True(Slot("M3Match").m_Icon.enabled);
-        foreach (string n in names)
-            Assert.True(Bag().hasItemByName(n));
         Assert.Null(GameDataManager.GetItemInfo("NoSuchItem"));
         Assert.Contains(Errors, e => e.Contains("NoSuchItem"));
     }

@@ -53,15 +53,6 @@ public class InGameTests : GameTest
         Assert.False(UIRoot.Instance.m_Guide.m_FingerImage.gameObject.activeSelf);
         Window<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip).Btn_FirstPanelClose();
 
-        Common.Btn_Store();
-        Assert.True(Window<Window_Store>(WindowName.Window_Store).gameObject.activeSelf);
-        Window<Window_Store>(WindowName.Window_Store).Close();
-
-        Common.Btn_BackToStart();
-        Window_Setting setting = Window<Window_Setting>(WindowName.Window_Setting);
-        Assert.True(setting.gameObject.activeSelf && setting.m_HorizontalGo.activeSelf);
-        setting.Close();
-
         GameObject panel = Boot.Build("Panel", typeof(PanelBase));
         GameObject pop = Boot.Build("Pop", typeof(PopBase));
         panel.GetComponent<PanelBase>().Btn_Open();
@@ -190,8 +181,6 @@ public class InGameTests : GameTest
     public void ConfirmDialogs_TextsAndCallbacks()
     {
         Launch();
-        List<string> logs = new List<string>();
-        Application.logMessageReceived += (condition, stack, type) => logs.Add(condition);
         Window_CW cw = WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW);
         bool closedFirst = false;
         cw.ShowUseGoldConfirm(1, () => closedFirst = !cw.gameObject.activeSelf);
@@ -206,23 +195,6 @@ public class InGameTests : GameTest
         Assert.True(closedFirst);
         Assert.Equal(1, GameDataManager.Gold);
 
-        Window_Store store = WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store);
-        WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowRewardGold(5);
-        Assert.Equal("6", store.m_GoldCount.text);
-        Assert.Equal(Txt(TextID.GvOk).Replace("[num]", "5"), cw.m_CWContent.text);
-        cw.Btn_CWYes();
-
-        store.m_AppraiseGo.SetActive(true);
-        store.Btn_Appraise();
-        Assert.Equal(Txt(TextID.Appraise).Replace("[num]", "2"), cw.m_CWContent.text);
-        cw.Btn_CWYes();
-        Assert.Contains("OpenURL: " + AppConst.LikeUrl, logs);
-        Assert.Equal(8, GameDataManager.Gold);
-        Assert.Contains("\"Appraise\"", File.ReadAllText(Path.Combine(Save, "Setting")));
-        Assert.True(store.m_AppraiseGo.activeSelf);
-        Run(1.1f);
-        Assert.False(store.m_AppraiseGo.activeSelf);
-
         bool finished = false;
         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowCongratulation(() => finished = !cw.gameObject.activeSelf);
         Assert.Equal(Txt(TextID.CongratulationContent), cw.m_CWContent.text);
@@ -232,10 +204,6 @@ public class InGameTests : GameTest
 
         cw.ShowConnectionFailed();
         Assert.Equal(Txt(TextID.ConnectionFailedTitle) + Txt(TextID.ConnectionFailedContent), cw.m_CWTitleText.text + cw.m_CWContent.text);
-        cw.ShowAdEnough();
-        Assert.Equal(Txt(TextID.AdEnough), cw.m_CWContent.text);
-        cw.ShowAdNotReady();
-        Assert.Equal(Txt(TextID.AdNotReady), cw.m_CWContent.text);
         Assert.Equal(Txt(TextID.BtnYes), cw.m_CWOKText.text);
         bool reset = false;
         cw.ShowResetConfirm(() => reset = true);

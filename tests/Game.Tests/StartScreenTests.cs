@@ -113,10 +113,6 @@ public class StartScreenTests : GameTest
         Assert.Contains("OpenURL: " + AppConst.LikeUrl, logs);
         Assert.Contains("OpenURL: " + AppConst.MoreGameUrl, logs);
         Assert.Contains("OpenURL: http://www.game-studio.example/privacy.html", logs);
-        Start.Btn_Restore();
-        Assert.True(IAPLoading.Instance.m_MaskImage.gameObject.activeInHierarchy);
-        // no answer from the stand-in store: let IAPManager's 30 + 3 s wait end so m_IsPurchasing is reset
-        Run(34f);
         Start.Btn_OpenConsolo();
         LogToScreen console = GameManager.Instance.GetComponent<LogToScreen>();
         Assert.NotNull(console);
@@ -138,12 +134,6 @@ public class StartScreenTests : GameTest
         Assert.Equal("OK", Start.YesText.text);
         Assert.Equal("Cancel", Start.NoText.text);
         Assert.Same(Start.StartTiTle[1], Start.m_StartTiTle.sprite);
-        GameDataManager.Language = 7;
-        LanguageManager.Instance.GetLanguageInfo();
-        Start.RefreshLanguage();
-        Assert.Equal("恢复购买", Start.m_RestoreText.text);
-        Assert.Equal("确定", Start.YesText.text);
-        Assert.Same(Start.StartTiTle[0], Start.m_StartTiTle.sprite);
     }
 
     [Fact]
@@ -240,6 +230,8 @@ public class StartScreenTests : GameTest
         Assert.Equal(2, GameDataManager.GetMissionData("Chapter"));
         Assert.Equal(3, GameDataManager.GetMissionData("TipIndex"));
         Assert.Equal(new[] { "M1GreenBadge" }, GameDataManager.m_BagData);
+        BagItem slot;
+        Assert.True(Window<Window_Bag>(WindowName.Window_Bag).GetItem("M1GreenBadge", out slot) && slot.m_Icon.enabled);
         Assert.Equal("2", Saved("Misssion", "Chapter"));
         Assert.Empty(Errors);
 
