@@ -16,7 +16,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return new TweenerCore(target, duration, () =>
             {
@@ -25,7 +25,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             return new TweenerCore(target, duration, () =>
             {
@@ -34,7 +34,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
             return new TweenerCore(target, duration, () =>
             {
@@ -67,8 +67,7 @@ namespace DG.Tweening
         }
 
         // Types endValue in: its first characters (growing with progress) over the rest of the start text.
-        public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true,
-            ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
+        public static Tweener DOText(this Text target, string endValue, float duration)
         {
             return new TweenerCore(target, duration, () =>
             {

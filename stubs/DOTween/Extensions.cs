@@ -86,7 +86,7 @@ namespace DG.Tweening
             t.m_Playing = true;
         }
 
-        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)
+        public static void Restart(this Tween t)
         {
             if (t.m_Killed) return;
             t.m_Elapsed = 0f;
@@ -108,7 +108,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return new TweenerCore(target, duration, () =>
             {
@@ -137,7 +137,7 @@ namespace DG.Tweening
         }
 
         // Oscillates around the start rotation, fading out, and ends on it.
-        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)
+        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato, float elasticity)
         {
             return new TweenerCore(target, duration, () =>
             {
@@ -150,7 +150,7 @@ namespace DG.Tweening
             });
         }
 
-        public static int DOComplete(this Component target, bool withCallbacks = false)
+        public static int DOComplete(this Component target)
         {
             return DOTween.ForTarget(target, t => t.Complete());
         }

@@ -13,8 +13,6 @@ namespace DG.Tweening
 
     public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
 
-    public enum ScrambleMode { None }
-
     public static class DOTween
     {
         internal static readonly List<Tween> s_Active = new List<Tween>();

@@ -1,13 +1,5 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a store that answers unpaid; not Unity's code.
 using System.Collections.Generic;
-using UnityEngine.Purchasing.Extension;
-
-namespace UnityEngine.Purchasing.Extension
-{
-    public interface IPurchasingModule
-    {
-    }
-}
 
 namespace UnityEngine.Purchasing
 {
@@ -67,7 +59,7 @@ namespace UnityEngine.Purchasing
         public Product purchasedProduct { get; }
     }
 
-    public class StandardPurchasingModule : IPurchasingModule
+    public class StandardPurchasingModule
     {
         private StandardPurchasingModule() { }
         public static StandardPurchasingModule Instance() { return new StandardPurchasingModule(); }
@@ -78,7 +70,7 @@ namespace UnityEngine.Purchasing
         internal readonly List<string> m_Ids = new List<string>();
         private ConfigurationBuilder() { }
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(StandardPurchasingModule module)
         {
             return new ConfigurationBuilder();
         }

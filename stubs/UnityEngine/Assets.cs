@@ -33,7 +33,7 @@ namespace UnityEngine
         internal Sprite(string name, float width, float height)
         {
             m_Name = name;
-            m_Rect = new Rect(0, 0, width, height);
+            m_Rect = new Rect(width, height);
         }
 
         public Rect textureRect { get { return m_Rect; } }
@@ -62,7 +62,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         readonly int m_DoneFrame = Engine.s_Frame + 1;
 
@@ -158,21 +158,17 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
-    // No scene files here: the name is recorded and the operation is done on the next frame.
+    // No scene files here: loading changes nothing, and the operation is done on the next frame.
     public static class SceneManager
     {
-        internal static string s_LoadedScene;
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            s_LoadedScene = sceneName;
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            s_LoadedScene = sceneName;
             return new AsyncOperation();
         }
     }

@@ -54,11 +54,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -68,7 +64,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
@@ -194,11 +190,5 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-            this.oldName = oldName;
-        }
-
-        public string oldName { get; }
     }
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 
 [assembly: InternalsVisibleTo("DOTween")]
 [assembly: InternalsVisibleTo("Purchasing")]
@@ -29,7 +28,6 @@ namespace UnityEngine
             Time.realtimeSinceStartup = 0;
             Input.mousePosition = Vector3.zero;
             Resources.s_Cache.Clear();
-            SceneManager.s_LoadedScene = null;
             EventSystem.current = null;
             Application.Reset(persistentDataPath, dataPath);
             EngineHooks.RaiseResetting();
@@ -294,7 +292,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
@@ -302,7 +300,7 @@ namespace UnityEngine
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
 
-        public static void LogException(Exception exception)
+        internal static void LogException(Exception exception)
         {
             Emit(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
         }
@@ -323,11 +321,10 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
+        public static event Action<string, string, LogType> logMessageReceived;
 
         public static string persistentDataPath { get; private set; }
-        public static string dataPath { get; private set; }
+        internal static string dataPath { get; private set; }
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
@@ -345,7 +342,7 @@ namespace UnityEngine
 
         internal static void Raise(string condition, string stackTrace, LogType type)
         {
-            LogCallback handler = logMessageReceived;
+            Action<string, string, LogType> handler = logMessageReceived;
             if (handler == null) return;
             try { handler(condition, stackTrace, type); }
             catch (Exception e) { Console.WriteLine("Exception in logMessageReceived: " + e); }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.EventSystems: plain working replacement, not Unity's code.
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler
@@ -27,16 +25,9 @@ namespace UnityEngine.EventSystems
         void OnEndDrag(PointerEventData eventData);
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 
@@ -46,7 +37,7 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; internal set; }
 
         void OnEnable()
         {
@@ -59,13 +50,8 @@ namespace UnityEngine.EventSystems
         }
     }
 
+    // The game only counts the results.
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
-    }
-
-    public abstract class BaseRaycaster : MonoBehaviour
-    {
-        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
     }
 }

@@ -50,8 +50,6 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 
         // Approximate, as Unity: equal when the squared distance is below 1e-10.
         public static bool operator ==(Vector3 lhs, Vector3 rhs)
@@ -108,20 +106,16 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        [SerializeField] float m_XMin, m_YMin, m_Width, m_Height;
+        [SerializeField] float m_Width, m_Height;
 
-        public Rect(float x, float y, float width, float height)
+        internal Rect(float width, float height)
         {
-            m_XMin = x;
-            m_YMin = y;
             m_Width = width;
             m_Height = height;
         }
 
-        public float x { get { return m_XMin; } set { m_XMin = value; } }
-        public float y { get { return m_YMin; } set { m_YMin = value; } }
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
+        public float width { get { return m_Width; } }
+        public float height { get { return m_Height; } }
     }
 
     public static class Mathf

@@ -46,14 +46,11 @@ namespace UnityEngine
             return m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
         }
 
+        // The game clones only GameObjects.
         public static T Instantiate<T>(T original) where T : Object
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is Component component) return (T)CloneTree(component.gameObject)[component];
-            if (original is GameObject go) return (T)CloneTree(go)[go];
-            T copy = (T)original.MemberwiseClone();
-            copy.m_Name = original.m_Name + "(Clone)";
-            return copy;
+            if (!(original is GameObject go)) throw new ArgumentException("Instantiate: the original is not a GameObject");
+            return (T)CloneTree(go)[go];
         }
 
         public static void Destroy(Object obj)
@@ -211,19 +208,12 @@ namespace UnityEngine
             return null;
         }
 
-        // Active scene objects by name, or by path "a/b" from a root.
+        // The first active scene object of that name.
         public static GameObject Find(string name)
         {
-            string[] parts = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
             foreach (Transform root in Engine.s_Roots)
             {
-                GameObject found = null;
-                if (parts.Length <= 1) found = FindActive(root, parts.Length == 1 ? parts[0] : name);
-                else if (root.name == parts[0])
-                {
-                    Transform t = root.Find(string.Join("/", parts, 1, parts.Length - 1));
-                    if (t != null && t.gameObject.activeInHierarchy) found = t.gameObject;
-                }
+                GameObject found = FindActive(root, name);
                 if (found != null) return found;
             }
             return null;
@@ -266,11 +256,7 @@ namespace UnityEngine
 
         protected Transform() { }
 
-        public Transform parent
-        {
-            get { return m_Parent; }
-            set { SetParent(value); }
-        }
+        public Transform parent { get { return m_Parent; } }
 
         public int childCount { get { return m_Children.Count; } }
 
@@ -311,7 +297,7 @@ namespace UnityEngine
             set { m_LocalPosition = m_Parent == null ? value : Div(value - m_Parent.position, m_Parent.lossyScale); }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return m_Parent == null ? m_LocalScale : Mul(m_Parent.lossyScale, m_LocalScale); }
         }
@@ -319,13 +305,13 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return Normalize(m_LocalEuler); }
-            set { m_LocalEuler = value; }
+            internal set { m_LocalEuler = value; }
         }
 
         public Vector3 eulerAngles
         {
             get { return Normalize(m_Parent == null ? m_LocalEuler : m_Parent.eulerAngles + m_LocalEuler); }
-            set { m_LocalEuler = m_Parent == null ? value : value - m_Parent.eulerAngles; }
+            internal set { m_LocalEuler = m_Parent == null ? value : value - m_Parent.eulerAngles; }
         }
 
         public void Rotate(Vector3 eulers)

@@ -14,10 +14,6 @@ namespace UnityEngine.UI
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
     public class Image : Graphic
@@ -28,7 +24,7 @@ namespace UnityEngine.UI
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public float alphaHitTestMinimumThreshold { get { return m_AlphaHitTestMinimumThreshold; } set { m_AlphaHitTestMinimumThreshold = value; } }
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (m_Sprite != null) rectTransform.sizeDelta = new Vector2(m_Sprite.textureRect.width, m_Sprite.textureRect.height);
         }
@@ -46,19 +42,14 @@ namespace UnityEngine.UI
 
     public class Button : MonoBehaviour
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
+        [SerializeField] UnityEvent m_OnClick = new UnityEvent();
 
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public UnityEvent onClick { get { return m_OnClick; } }
     }
 
     public class ScrollRect : MonoBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public enum MovementType { Unrestricted, Elastic }
 
         [SerializeField] MovementType m_MovementType = MovementType.Elastic;
 
@@ -67,9 +58,8 @@ namespace UnityEngine.UI
 
     public abstract class HorizontalOrVerticalLayoutGroup : MonoBehaviour
     {
-        [SerializeField] float m_Spacing;
-
-        public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
+        // No layout here: no gap between children.
+        public float spacing { get { return 0; } }
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
@@ -78,26 +68,22 @@ namespace UnityEngine.UI
 
     public class AspectRatioFitter : MonoBehaviour
     {
-        [SerializeField] float m_AspectRatio = 1;
-
-        public float aspectRatio { get { return m_AspectRatio; } set { m_AspectRatio = value; } }
+        public float aspectRatio { get; set; }
     }
 
-    public class GraphicRaycaster : BaseRaycaster
+    public class GraphicRaycaster : MonoBehaviour
     {
-        // The active, enabled, raycastTarget Graphics under this object whose rectangle holds the point, topmost (last drawn) first.
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        // One result per active, enabled, raycastTarget Graphic under this object whose rectangle holds the point.
+        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
-            var hits = new List<Graphic>();
-            if (gameObject.activeInHierarchy) Collect(transform, eventData.position, hits);
-            for (int i = hits.Count - 1; i >= 0; i--) resultAppendList.Add(new RaycastResult { gameObject = hits[i].gameObject });
+            if (gameObject.activeInHierarchy) Collect(transform, eventData.position, resultAppendList);
         }
 
-        static void Collect(Transform t, Vector2 point, List<Graphic> hits)
+        static void Collect(Transform t, Vector2 point, List<RaycastResult> hits)
         {
             if (!t.gameObject.activeSelf) return;
             foreach (Component c in t.gameObject.m_Components)
-                if (c is Graphic g && g.enabled && g.raycastTarget && Contains(g.rectTransform, point)) hits.Add(g);
+                if (c is Graphic g && g.enabled && g.raycastTarget && Contains(g.rectTransform, point)) hits.Add(new RaycastResult());
             foreach (Transform child in t.m_Children) Collect(child, point, hits);
         }
 
@@ -115,18 +101,9 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     [Serializable]
-    public abstract class UnityEventBase
-    {
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> m_Calls = new List<UnityAction>();
-
-        public UnityEvent()
-        {
-        }
 
         public void AddListener(UnityAction call)
         {
