@@ -36,9 +36,9 @@ namespace DG.Tweening
             return t;
         }
 
+        // Every tween here runs linearly, the one ease the game asks for.
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.m_Ease = ease;
             return t;
         }
 

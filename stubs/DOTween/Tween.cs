@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad }
+    public enum Ease { Linear }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -63,7 +63,6 @@ namespace DG.Tweening
         internal float m_Duration;
         internal int m_Loops = 1;
         internal LoopType m_LoopType;
-        internal Ease m_Ease = Ease.OutQuad;
         internal bool m_AutoKill = true;
         internal TweenCallback m_OnComplete;
         internal TweenCallback m_OnRewind;
@@ -152,7 +151,7 @@ namespace DG.Tweening
 
     public abstract class Tweener : Tween
     {
-        // Called when the tween first starts: captures the start value, returns the setter for an eased 0..1.
+        // Called when the tween first starts: captures the start value, returns the setter for a progress 0..1 (linear).
         internal Func<Action<float>> m_Startup;
         internal Action<float> m_Apply;
 
@@ -160,8 +159,7 @@ namespace DG.Tweening
         {
             if (Dead) return;
             if (m_Apply == null) m_Apply = m_Startup();
-            float f = m_Duration > 0f ? local / m_Duration : 1f;
-            m_Apply(m_Ease == Ease.Linear ? f : f * (2f - f));
+            m_Apply(m_Duration > 0f ? local / m_Duration : 1f);
         }
 
         internal static float Lerp(float a, float b, float f)

@@ -124,7 +124,7 @@ namespace UnityEngine
             bool manifest = Path.GetFileName(path) == Path.GetFileName(Path.GetDirectoryName(path));
             if (!manifest && !Directory.Exists(path))
             {
-                Debug.LogError("Unable to open archive file: " + path);
+                Debug.LogError("AssetBundle.LoadFromFile: no bundle folder at " + path);
                 return null;
             }
             return new AssetBundle { m_Name = Path.GetFileName(path), m_Folder = path, m_MainAsset = manifest ? new AssetBundleManifest() : null };

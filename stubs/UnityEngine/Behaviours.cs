@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             if (!gameObject.IsLive)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine on '" + name + "' not run: its object is not active");
                 return null;
             }
             var co = new Coroutine(this, routine);
@@ -47,7 +47,7 @@ namespace UnityEngine
         {
             if (Engine.FindMethod(GetType(), methodName, false) == null)
             {
-                Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
+                Debug.LogError("Invoke: " + GetType().Name + " has no method " + methodName);
                 return;
             }
             Engine.s_Invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Engine.s_Time + time, frame = Engine.s_Frame });
@@ -176,18 +176,18 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        internal readonly Type m_Required;
 
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
+            m_Required = requiredComponent;
         }
     }
 }
 
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Field)]
     public class FormerlySerializedAsAttribute : Attribute
     {
     }

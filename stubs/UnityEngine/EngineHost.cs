@@ -292,7 +292,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Log, Warning, Error, Exception }
 
     public static class Debug
     {
@@ -307,7 +307,7 @@ namespace UnityEngine
 
         static void Write(LogType type, object message)
         {
-            Emit(message == null ? "Null" : message.ToString(), "", type);
+            Emit(message == null ? "" : message.ToString(), "", type);
         }
 
         static void Emit(string condition, string stackTrace, LogType type)
@@ -317,7 +317,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
+    public enum RuntimePlatform { Android, IPhonePlayer, WebGLPlayer, WindowsPlayer, OSXPlayer }
 
     public static class Application
     {

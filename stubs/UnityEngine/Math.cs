@@ -24,11 +24,6 @@ namespace UnityEngine
         public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
-        }
     }
 
     [Serializable]
@@ -51,11 +46,11 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
-        // Approximate, as Unity: equal when the squared distance is below 1e-10.
+        // Positions reached by different sums of floats: equal when less than 0.0001 apart.
         public static bool operator ==(Vector3 lhs, Vector3 rhs)
         {
             float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y, dz = lhs.z - rhs.z;
-            return dx * dx + dy * dy + dz * dz < 9.99999944E-11f;
+            return dx * dx + dy * dy + dz * dz < 1e-8f;
         }
 
         public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
@@ -70,9 +65,10 @@ namespace UnityEngine
             return HashCode.Combine(x, y, z);
         }
 
+        // Shows in the game's logs of positions.
         public override string ToString()
         {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
+            return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", x, y, z);
         }
     }
 
@@ -96,26 +92,19 @@ namespace UnityEngine
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
         public static Color clear { get { return new Color(0, 0, 0, 0); } }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
-    [Serializable]
+    // Only a sprite's size.
     public struct Rect
     {
-        [SerializeField] float m_Width, m_Height;
-
         internal Rect(float width, float height)
         {
-            m_Width = width;
-            m_Height = height;
+            this.width = width;
+            this.height = height;
         }
 
-        public float width { get { return m_Width; } }
-        public float height { get { return m_Height; } }
+        public float width { get; }
+        public float height { get; }
     }
 
     public static class Mathf

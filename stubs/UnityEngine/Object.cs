@@ -41,11 +41,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
-        }
-
         // The game clones only GameObjects.
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -180,7 +175,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+                if (GetComponent(r.m_Required) == null) AddComponent(r.m_Required);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (c is MonoBehaviour b) Engine.RefreshBehaviour(b);

@@ -11,8 +11,8 @@ namespace UnityEngine.UI
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] bool m_RaycastTarget = true;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        public Color color { get { return m_Color; } set { m_Color = value; } }
+        public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
@@ -34,10 +34,10 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
 
-        public virtual string text { get { return m_Text; } set { m_Text = value; } }
+        public string text { get { return m_Text; } set { m_Text = value; } }
 
         // No font here: 14 units per character.
-        public virtual float preferredWidth { get { return 14f * (m_Text == null ? 0 : m_Text.Length); } }
+        public float preferredWidth { get { return 14f * (m_Text == null ? 0 : m_Text.Length); } }
     }
 
     public class Button : MonoBehaviour
