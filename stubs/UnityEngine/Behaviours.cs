@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             if (!gameObject.IsLive)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine on '" + name + "' not run: its object is not active");
                 return null;
             }
             var co = new Coroutine(this, routine);
@@ -47,18 +47,14 @@ namespace UnityEngine
         {
             if (Engine.FindMethod(GetType(), methodName, false) == null)
             {
-                Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
+                Debug.LogError("Invoke: " + GetType().Name + " has no method " + methodName);
                 return;
             }
             Engine.s_Invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Engine.s_Time + time, frame = Engine.s_Frame });
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -68,7 +64,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
@@ -180,25 +176,19 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        internal readonly Type m_Required;
 
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
+            m_Required = requiredComponent;
         }
     }
 }
 
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Field)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-            this.oldName = oldName;
-        }
-
-        public string oldName { get; }
     }
 }
