@@ -94,8 +94,8 @@ public class LockSetItemBase : LockBase {
             if (OpenDoor != null)
             {
                 OpenDoor.Play();
-                StartCoroutine(lockOpen());
             }
+            StartCoroutine(lockOpen());
         }
         else
         {

@@ -308,6 +308,35 @@ public class DragLockTests : GameTest
         Assert.Empty(Errors);
     }
 
+    [Fact]
+    public void LaserBoard()
+    {
+        Launch();
+        LaserBase l = Pop<LaserBase>("LaserBoard");
+        l.m_SizeX = l.m_SizeY = 7;
+        l.m_GridSize = 60;
+        l.VerticalLaser = l.CrosswiseLaser = l.SlantLaser = Child(l, "laser", 0, 0, typeof(Image));
+        l.m_Triggers = Images(l, 2, typeof(LaserDragItem));
+        LaserDragItem[] items = l.m_Triggers.Select(t => t.GetComponent<LaserDragItem>()).ToArray();
+        for (int i = 0; i < 2; i++)
+        {
+            items[i].rect = l.m_Triggers[i].rectTransform;
+            items[i].m_SizeX = items[i].m_SizeY = 1;
+            items[i].m_PosX = 6;
+            items[i].m_PosY = i * 2 + 1;
+        }
+        // a beam down the last column turns down at the first item and left at the second, which slides one cell down
+        items[0].m_Dir = LaserType.Down;
+        items[1].m_Dir = LaserType.Left;
+        items[1].m_MoveType = 1;
+        Show(l);
+        Assert.Equal(10, l.parent.childCount);
+        Drag(items[1], 0, -60);
+        Assert.Equal(4, items[1].m_PosY);
+        Assert.Equal(11, l.parent.childCount);
+        Assert.Empty(Errors);
+    }
+
     const string Game5Start = "AAAACCCCAAAABBBB", Game5Key = "AABABCCAACCBABAA";
 
     static M8Game5 Game5()
@@ -386,7 +415,6 @@ public class DragLockTests : GameTest
             Tap(l, i);
         }
         Assert.Equal(l.MoveTrans[7].position, l.m_Triggers[3].transform.position);
-        Tap(l, 0);
         Assert.True(l.m_LockOpend);
         Restart();
         l = Game2();

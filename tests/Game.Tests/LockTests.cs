@@ -393,7 +393,8 @@ public class LockTests : GameTest
             LockRockerBase t = Make<LockRockerBase>("LockRocker", 0);
             t.m_Rocker = Parts<RockerPart>(t, 1, typeof(Image))[0];
             t.m_Rocker.m_Lock = t;
-            t.m_Key = "52";
+            t.m_Rocker.m_ColCount = 4;
+            t.m_Key = "62";
             return t;
         }, t =>
         {
@@ -434,6 +435,7 @@ public class LockTests : GameTest
         Play(() =>
         {
             LockSetItemBase t = Make<LockSetItemBase>("LockSetItem", 2);
+            t.OpenDoor = null;
             t.m_ItemNames = props;
             t.m_ItemSprites = Sprites(2);
             t.m_CanGet = true;
@@ -442,6 +444,7 @@ public class LockTests : GameTest
         Play(() =>
         {
             M9SetItem t = Make<M9SetItem>("M9SetItem", 2);
+            t.OpenDoor = null;
             t.m_ItemNames = props;
             t.m_ItemSprites = Sprites(2);
             t.m_CanGet = true;
@@ -517,5 +520,20 @@ public class LockTests : GameTest
                 Put(t, organs[i - 1], i);
             }
         }, true);
+    }
+
+    [Fact]
+    public void OrganLockGivesBack()
+    {
+        Launch();
+        PutBack(Open(() =>
+        {
+            LockSetSameNameItem t = Make<LockSetSameNameItem>("M5Organs", 4);
+            t.m_ItemNames = new[] { "M5Organ1", "M5Organ2", "M5Organ3", "M5Organ4" };
+            t.m_ItemSprites = Sprites(4);
+            t.m_CanGet = true;
+            return t;
+        }), "M5Organ1", "M5Organ2");
+        Assert.Empty(Errors);
     }
 }

@@ -61,7 +61,7 @@ public class LockSetItemSound : LockBase
     // 点击事件
     public override void Btn_TriggerClick (int index)
     {
-        if (!m_Bag.IsSelect("M7Yin") && !m_Bag.IsSelect("M7Yang"))
+        if (m_MyKey[index] == -1 && !m_Bag.IsSelect("M7Yin") && !m_Bag.IsSelect("M7Yang"))
         {
             if (!string.IsNullOrEmpty(m_FailedTopTextId))
             {

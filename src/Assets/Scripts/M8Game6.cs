@@ -115,7 +115,7 @@ public class M8Game6 : LockBase
         }
 
         for (int i = 0; i < m_SizeX; i++)
-            for (int j = 0; j < m_SizeX; j++)
+            for (int j = 0; j < m_SizeY; j++)
                 m_CheckBoard[i, j] = 0;
         for (int i = 0; i < clone.Length; i++)
         {
@@ -160,7 +160,7 @@ public class M8Game6 : LockBase
         base.LockOpen();
 
         for (int i = 0; i < m_SizeX; i++)
-            for (int j = 0; j < m_SizeX; j++)
+            for (int j = 0; j < m_SizeY; j++)
                 m_CheckBoard[i, j] = 0;
         for (int i = 0; i < clone.Length; i++)
         {
@@ -256,7 +256,7 @@ public class M8Game6 : LockBase
                     minypos--;
                 }
             }
-            for (int i = Item.m_PosY + Item.m_SizeY; i < m_CheckBoard.GetLength(0); i++)
+            for (int i = Item.m_PosY + Item.m_SizeY; i < m_CheckBoard.GetLength(1); i++)
             {
                 if (m_CheckBoard[Item.m_PosX, i] == 1)
                 {

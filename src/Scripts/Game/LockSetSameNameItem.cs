@@ -79,7 +79,7 @@ public class LockSetSameNameItem : LockBase
 			bool flag = false;
 			while (num < this.m_ItemNames.Length)
 			{
-				if ("M5Organ1" == itemName || "M5Organ2" == itemName || "M5Organ3" == itemName || "M5Organ4" == itemName)
+				if (this.m_ItemNames[num] == itemName)
 				{
 					flag = true;
 					break;
@@ -95,6 +95,9 @@ public class LockSetSameNameItem : LockBase
 				this.m_Triggers[index].sprite = this.m_ItemSprites[num];
 				this.m_Triggers[index].SetNativeSize();
 				this.m_Triggers[index].Show(true);
+				GameDataManager.SaveMissionData(this.m_OpreationName + "Set" + index, num.ToString());
+				this.m_Bag.UseItem(true);
+				this.m_MyKey[index] = num;
 			}
 			else
 			{

@@ -107,7 +107,7 @@ public class LaserBase : LockBase
 
             //找到底部最大距离
             grid = Item.m_PosY + Item.m_SizeY;
-            while (grid < m_CheckBoard.GetLength(0))
+            while (grid < m_CheckBoard.GetLength(1))
             {
                 if (m_CheckBoard[Item.m_PosX, grid] == 1)
                     break;
@@ -162,6 +162,12 @@ public class LaserBase : LockBase
                 {
                     m_CheckBoard[Item.m_PosX, Item.m_PosY + j] = 1;
                 }
+                m_Items[CurrentX, Item.m_PosY] = Item;
+                for (int i = 0; i < clone.Length; i++)
+                {
+                    Destroy(clone[i]);
+                }
+                kk = 0;
                 OnTest(LaserType.Down, LaserBeginPos, 6, 0);
 
             }
@@ -290,7 +296,7 @@ public class LaserBase : LockBase
                                     ReceiveItemY += 1;
                                     break;
                             }
-                            OnTest(item.GetDirection(), item.rect, item.m_PosX, item.m_PosY);
+                            OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                             space = 0;
                             return;
                         }
@@ -374,7 +380,7 @@ public class LaserBase : LockBase
                                     ReceiveItemY += 1;
                                     break;
                             }
-                            OnTest(item.GetDirection(), item.rect, item.m_PosX, item.m_PosY);
+                            OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                             space = 0;
                             return; ;
                         }

@@ -99,7 +99,7 @@ public class RockerPart : DragBase
                     m_Trigger.raycastTarget = true;
                 });
                 CalculateMinMax();
-                int key = m_NowColIndex + m_NowRowIndex * m_RowCount;
+                int key = m_NowColIndex + m_NowRowIndex * m_ColCount;
                 m_Lock.AddMyKey(key, tw);
             }
         }
@@ -130,7 +130,7 @@ public class RockerPart : DragBase
                     m_Trigger.raycastTarget = true;
                 });
                 CalculateMinMax();
-                int key = m_NowColIndex + m_NowRowIndex * m_RowCount;
+                int key = m_NowColIndex + m_NowRowIndex * m_ColCount;
                 m_Lock.AddMyKey(key, tw);
             }
         }

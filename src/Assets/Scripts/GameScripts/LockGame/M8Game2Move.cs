@@ -47,7 +47,6 @@ public class M8Game2Move : LockBase
 
     public override void Btn_TriggerClick(int index)
     {
-        if (BtnIsMove) return;
         trueSpriteNumber = 0;
         for (int i = 0; i < CanMove.Length; i++)
         {
@@ -89,6 +88,8 @@ public class M8Game2Move : LockBase
             LockOpen();
             return;
         }
+        // 移动中只检查是否解开；每次移动结束时也这样调用一次
+        if (BtnIsMove) return;
         if (NullNumber == 0 && m_Triggers[index].transform.position != MoveTrans[6].position)
         {
             for (int i = 0; i < CanMove.Length; i++)
@@ -103,6 +104,7 @@ public class M8Game2Move : LockBase
             {
                 CanMove[NullNumber] = true;
                 CanMove[beforePositionNumber] = false;
+                Btn_TriggerClick(index);
                 BtnIsMove = false;
             });
         }
@@ -115,6 +117,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[0] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -125,6 +128,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[2] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -138,6 +142,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[0] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -148,6 +153,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[1] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -158,6 +164,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[3] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -171,6 +178,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[0] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -181,6 +189,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[2] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -191,6 +200,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[4] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -204,6 +214,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[0] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -214,6 +225,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[3] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -224,6 +236,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[5] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -237,6 +250,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[0] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -247,6 +261,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[4] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -257,6 +272,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[6] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -270,6 +286,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[5] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -280,6 +297,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[7] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -293,6 +311,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[0] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }
@@ -303,6 +322,7 @@ public class M8Game2Move : LockBase
                 {
                     CanMove[NullNumber] = true;
                     CanMove[6] = false;
+                    Btn_TriggerClick(index);
                     BtnIsMove = false;
                 });
             }

@@ -51,7 +51,7 @@ public class M9SetItem : LockBase
 
 	public override void Btn_TriggerClick(int index)
 	{
-		if (!m_Bag.IsSelect("M9Prop1") && !m_Bag.IsSelect("M9Prop2") && !m_Bag.IsSelect("M9Prop3")&&!string.IsNullOrEmpty(m_FailedTopTextId))
+		if (m_MyKey[index] == -1 && !m_Bag.IsSelect("M9Prop1") && !m_Bag.IsSelect("M9Prop2") && !m_Bag.IsSelect("M9Prop3")&&!string.IsNullOrEmpty(m_FailedTopTextId))
 		{
 			UIRoot.Instance.ShowTop(m_FailedTopTextId);
 		}
@@ -98,8 +98,8 @@ public class M9SetItem : LockBase
             if(OpenDoor!=null)
             {
                 OpenDoor.Play();
-                StartCoroutine(lockOpen());
             }
+            StartCoroutine(lockOpen());
             
 		}
 		else
