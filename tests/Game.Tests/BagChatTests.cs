@@ -195,9 +195,12 @@ public class BagChatTests : GameTest
         Assert.False(chat.gameObject.activeSelf);
         Assert.Contains(Errors, e => e.Contains("999"));
 
-        Window_Chat.GetWindow().StartChat("Ya: ", "2");
+        Window_Chat.GetWindow().StartChat("Ya: ", "1");
         Run(3f);
-        Assert.Equal("Ya: " + Text("10021"), chat.m_ContentText.text);
+        Assert.Equal("Ya: " + Text("10011"), chat.m_ContentText.text);
+        chat.Btn_ContentClick();
+        Run(3f);
+        Assert.Equal(Text("10012"), chat.m_ContentText.text);
     }
 
     [Fact]

@@ -36,14 +36,16 @@ public class StartScreenTests : GameTest
         Assert.Equal(MissionName.Mission3, Playing());
 
         GameManager.Instance.BackToStart();
-        Start.RefreshMission(5);
+        Start.RefreshMission(1);
         Assert.True(Start.m_MissionLock.enabled && Start.m_MissionLock1.enabled);
         Start.Btn_MissionClick();
         Assert.Null(Playing());
-        Start.RefreshMission(0);
+        Start.Btn_MissionNext(1);
+        Start.Btn_MissionNext(-1);
+        Start.Btn_MissionNext(-1);
         Assert.False(Start.m_MissionLock.enabled || Start.m_MissionLock1.enabled);
         Start.Btn_MissionClick();
-        Assert.Equal(MissionName.Mission3, Playing());
+        Assert.Equal(MissionName.Mission1, Playing());
 
         GameManager.Instance.BackToStart();
         GameDataManager.HasEndGame = true;

@@ -143,6 +143,7 @@ public class StoreTests : GameTest
         Play();
         Window_Store store = OpenStore();
         StoreItem item = Item(store, "com.huangcun.coin10");
+        Assert.Empty(Errors);
         Assert.Equal("10个金币", Text(item, "TitleText"));
         Assert.Equal(string.Empty, Text(item, "BtnBuy/MoneyText"));
         item.GetComponent<Button>().onClick.Invoke();

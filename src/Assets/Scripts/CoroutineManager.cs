@@ -45,7 +45,8 @@ public class CoroutineManager: MonoBehaviour
 
     private System.Collections.IEnumerator Delay(int Frame, System.Action Action)
     {
-        yield return Frame;
+        for (int i = 0; i < Frame; i++)
+            yield return null;
         Action();
     }
 

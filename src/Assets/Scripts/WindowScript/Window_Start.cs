@@ -161,7 +161,8 @@ public class Window_Start : WindowBase
         {
             isMove = true;
             SoundManager.Instance.PlayEffect(SoundName.button);
-            RefreshMission(m_SelectIndex);
+            RefreshMission(m_SelectIndex + value);
+            isMove = false;
         }
     }
 
@@ -171,7 +172,7 @@ public class Window_Start : WindowBase
         SoundManager.Instance.PlayEffect(SoundName.button);
         if (GameDataManager.GetSetttingData("Mission" + m_SelectIndex, false))
         {
-            GameManager.Instance.StartMission(GameDataManager.LastMission);
+            GameManager.Instance.StartMission(m_SelectIndex);
         }
     }
 

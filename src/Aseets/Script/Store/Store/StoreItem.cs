@@ -44,7 +44,8 @@ public class StoreItem : MonoBehaviour {
 
     void OnEnable()
     {
-      
+        // 第一次启用时还没有Start，由Start刷新
+        if (mTitle == null) return;
         LanguageTitle();
      
         RefreshPrice();

@@ -56,6 +56,7 @@ public class Window_Chat : WindowBase
         if (m_TextsId == null || m_TextsId.Length <= 0)
         {
             Debug.LogError("=====没有对话ID=====:" + ParagraphId);
+            m_FirstAddStr = null;
             if (FinishedCallBack != null)
                 FinishedCallBack(ParagraphId);
             Close();
@@ -101,6 +102,7 @@ public class Window_Chat : WindowBase
             name = LanguageManager.Instance.GetText(manNum.ToString());
         string nowContent = LanguageManager.Instance.GetText(this.m_TextsId[this.m_NowIndex]);
         if (m_FirstAddStr != null) nowContent = m_FirstAddStr + nowContent;
+        m_FirstAddStr = null;
         
         if(GameDataManager.GetOpreationData("CarMove") && manNum == 3001)
             ShowDust();
