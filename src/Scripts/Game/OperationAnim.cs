@@ -4,12 +4,11 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using AnimType1 = AnimType;
 
 [Serializable]
 public class AnimationInfo1
 {
-	public AnimType1 m_AnimType1;
+	public AnimType m_AnimType1;
 
 	public RectTransform m_Trans;
 
@@ -44,16 +43,16 @@ public class OperationAnim : OperationBase, IPointerClickHandler, IEventSystemHa
 		{
 			switch (this.m_AnimInfos1[i].m_AnimType1)
 			{
-			case AnimType1.Move:
+			case AnimType.Move:
 				this.m_Tweener.Insert(this.m_AnimInfos1[i].m_Delay, this.m_AnimInfos1[i].m_Trans.DOAnchorPos(this.m_AnimInfos1[i].m_Value, this.m_AnimInfos1[i].m_Time, false));
 				break;
-			case AnimType1.PunchRotate:
+			case AnimType.PunchRotate:
 				this.m_Tweener.Insert(this.m_AnimInfos1[i].m_Delay, this.m_AnimInfos1[i].m_Trans.DOPunchRotation(this.m_AnimInfos1[i].m_Value, this.m_AnimInfos1[i].m_Time, this.m_AnimInfos1[i].m_Vibrato, 1f));
 				break;
-			case AnimType1.Rotate:
+			case AnimType.Rotate:
 				this.m_Tweener.Insert(this.m_AnimInfos1[i].m_Delay, this.m_AnimInfos1[i].m_Trans.DORotate(this.m_AnimInfos1[i].m_Value, this.m_AnimInfos1[i].m_Time, RotateMode.Fast));
 				break;
-			case AnimType1.Alpha:
+			case AnimType.Alpha:
 				this.m_Tweener.Insert(this.m_AnimInfos1[i].m_Delay, this.m_AnimInfos1[i].m_Trans.GetComponent<Image>().DOFade(this.m_AnimInfos1[i].m_Alpha, this.m_AnimInfos1[i].m_Time));
 				break;
 			}
