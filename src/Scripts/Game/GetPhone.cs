@@ -55,7 +55,7 @@ public class GetPhone : MonoBehaviour
 		this.play.Hide();
 		if (!GameDataManager.GetOpreationData("PlayChat7"))
 		{
-			Window_Chat.GetWindow().StartChat("7", new Action<string>(this.PlayComplete), true);
+			Window_Chat.GetWindow().StartChat("7", this.PlayComplete, true);
 			GameDataManager.SaveOperationData("PlayChat7");
 		}
 	}

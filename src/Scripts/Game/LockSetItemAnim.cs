@@ -7,7 +7,7 @@ public class LockSetItemAnim : LockBase
 {
 	private void Awake()
 	{
-		this.m_TestAction = new Action<string>(this.TestAction);
+		this.m_TestAction = this.TestAction;
 	}
 
 	protected override void CloseInit()

@@ -38,7 +38,7 @@ public class OperationAnim : OperationBase, IPointerClickHandler, IEventSystemHa
 
 	private void GenerateSequence()
 	{
-		this.m_Tweener = DOTween.Sequence().SetAutoKill(false).Pause<Sequence>();
+		this.m_Tweener = DOTween.Sequence().SetAutoKill(false).Pause();
 		for (int i = 0; i < this.m_AnimInfos1.Length; i++)
 		{
 			switch (this.m_AnimInfos1[i].m_AnimType1)

@@ -193,7 +193,7 @@ public class LaserBase : LockBase
 
                         if (isFirst)
                         {
-                            cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                            cloneObj = GameObject.Instantiate(VerticalLaser);
                             cloneimage = cloneObj.GetComponent<Image>();
                             cloneimage.rectTransform.SetParent(parent);
                             cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -203,7 +203,7 @@ public class LaserBase : LockBase
                         }
                         else
                         {
-                            cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                            cloneObj = GameObject.Instantiate(VerticalLaser);
                             cloneimage = cloneObj.GetComponent<Image>();
                             cloneimage.rectTransform.SetParent(parent);
                             cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -225,7 +225,7 @@ public class LaserBase : LockBase
                             switch (item.GetDirection())
                             {
                                 case LaserType.Down:
-                                    cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                    cloneObj = GameObject.Instantiate(VerticalLaser);
                                     cloneimage = cloneObj.GetComponent<Image>();
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -235,7 +235,7 @@ public class LaserBase : LockBase
                                     ReceiveItemY += 1;
                                     break;
                                 case LaserType.Up:
-                                    cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                    cloneObj = GameObject.Instantiate(VerticalLaser);
                                     cloneimage = cloneObj.GetComponent<Image>();
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.Rotate(0, 0, 180);
@@ -246,7 +246,7 @@ public class LaserBase : LockBase
                                     ReceiveItemY -= 1;
                                     break;
                                 case LaserType.Right:
-                                    cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                    cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                     cloneimage = cloneObj.GetComponent<Image>();
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -256,7 +256,7 @@ public class LaserBase : LockBase
                                     ReceiveItemX += 1;
                                     break;
                                 case LaserType.Left:
-                                    cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                    cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                     cloneimage = cloneObj.GetComponent<Image>();
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -308,7 +308,7 @@ public class LaserBase : LockBase
                             switch (item.GetDirection())
                             {
                                 case LaserType.Down:
-                                    cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                    cloneObj = GameObject.Instantiate(VerticalLaser);
                                     cloneimage = cloneObj.GetComponent<Image>();
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -318,7 +318,7 @@ public class LaserBase : LockBase
                                     ReceiveItemY += 1;
                                     break;
                                 case LaserType.Up:
-                                    cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                    cloneObj = GameObject.Instantiate(VerticalLaser);
                                     cloneimage = cloneObj.GetComponent<Image>();
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.Rotate(0, 0, 180);
@@ -329,7 +329,7 @@ public class LaserBase : LockBase
                                     ReceiveItemY -= 1;
                                     break;
                                 case LaserType.Right:
-                                    cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                    cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                     cloneimage = cloneObj.GetComponent<Image>();
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -339,7 +339,7 @@ public class LaserBase : LockBase
                                     ReceiveItemX += 1;
                                     break;
                                 case LaserType.Left:
-                                    cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                    cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                     cloneimage = cloneObj.GetComponent<Image>();
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -392,7 +392,7 @@ public class LaserBase : LockBase
                 {
                     if (m_Items[x, yy] == null)
                     {
-                        cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                        cloneObj = GameObject.Instantiate(VerticalLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
                         cloneimage.rectTransform.SetParent(parent);
                         cloneimage.rectTransform.Rotate(0, 0, 180);
@@ -413,7 +413,7 @@ public class LaserBase : LockBase
                         switch (item.GetDirection())
                         {
                             case LaserType.Down:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -423,7 +423,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                             case LaserType.Up:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.Rotate(0, 0, 180);
                                 cloneimage.rectTransform.SetParent(parent);
@@ -434,7 +434,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY -= 1;
                                 break;
                             case LaserType.Right:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -444,7 +444,7 @@ public class LaserBase : LockBase
                                 ReceiveItemX += 1;
                                 break;
                             case LaserType.Left:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -496,7 +496,7 @@ public class LaserBase : LockBase
                 {
                     if (m_Items[lx, y] == null)
                     {
-                        cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                        cloneObj = GameObject.Instantiate(CrosswiseLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
                         cloneimage.rectTransform.SetParent(parent);
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -515,7 +515,7 @@ public class LaserBase : LockBase
                         switch (item.GetDirection())
                         {
                             case LaserType.Down:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -525,7 +525,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                             case LaserType.Up:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.Rotate(0, 0, 180);
                                 cloneimage.rectTransform.SetParent(parent);
@@ -536,7 +536,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY -= 1;
                                 break;
                             case LaserType.Right:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -546,7 +546,7 @@ public class LaserBase : LockBase
                                 ReceiveItemX += 1;
                                 break;
                             case LaserType.Left:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -598,7 +598,7 @@ public class LaserBase : LockBase
                 {
                     if (m_Items[ruy, y] == null)
                     {
-                        cloneObj = GameObject.Instantiate(SlantLaser) as GameObject;
+                        cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
                         cloneimage.rectTransform.SetParent(parent);
                         cloneimage.rectTransform.Rotate(0, 0, 180);
@@ -617,7 +617,7 @@ public class LaserBase : LockBase
                     }
                     else
                     {
-                        cloneObj = GameObject.Instantiate(SlantLaser) as GameObject;
+                        cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
                         cloneimage.rectTransform.SetParent(parent);
                         cloneimage.rectTransform.Rotate(0, 0, 180);
@@ -632,7 +632,7 @@ public class LaserBase : LockBase
                         switch (item.GetDirection())
                         {
                             case LaserType.Down:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -642,7 +642,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                             case LaserType.Up:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.Rotate(0, 0, 180);
                                 cloneimage.rectTransform.SetParent(parent);
@@ -653,7 +653,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY -= 1;
                                 break;
                             case LaserType.Right:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -663,7 +663,7 @@ public class LaserBase : LockBase
                                 ReceiveItemX += 1;
                                 break;
                             case LaserType.Left:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -715,7 +715,7 @@ public class LaserBase : LockBase
                 {
                     if (m_Items[luy, y] == null)
                     {
-                        cloneObj = GameObject.Instantiate(SlantLaser) as GameObject;
+                        cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
                         cloneimage.rectTransform.SetParent(parent);
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -734,7 +734,7 @@ public class LaserBase : LockBase
                     }
                     else
                     {
-                        cloneObj = GameObject.Instantiate(SlantLaser) as GameObject;
+                        cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
                         cloneimage.rectTransform.SetParent(parent);
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -749,7 +749,7 @@ public class LaserBase : LockBase
                         switch (item.GetDirection())
                         {
                             case LaserType.Down:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -759,7 +759,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                             case LaserType.Up:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.Rotate(0, 0, 180);
                                 cloneimage.rectTransform.SetParent(parent);
@@ -770,7 +770,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY -= 1;
                                 break;
                             case LaserType.Right:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -780,7 +780,7 @@ public class LaserBase : LockBase
                                 ReceiveItemX += 1;
                                 break;
                             case LaserType.Left:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -832,7 +832,7 @@ public class LaserBase : LockBase
                 {
                     if (m_Items[ldy, y] == null)
                     {
-                        cloneObj = GameObject.Instantiate(SlantLaser) as GameObject;
+                        cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
                         cloneimage.rectTransform.SetParent(parent);
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -850,7 +850,7 @@ public class LaserBase : LockBase
                     }
                     else
                     {
-                        cloneObj = GameObject.Instantiate(SlantLaser) as GameObject;
+                        cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
                         cloneimage.rectTransform.SetParent(parent);
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -864,7 +864,7 @@ public class LaserBase : LockBase
                         switch (item.GetDirection())
                         {
                             case LaserType.Down:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -874,7 +874,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                             case LaserType.Up:
-                                cloneObj = GameObject.Instantiate(VerticalLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(VerticalLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.Rotate(0, 0, 180);
                                 cloneimage.rectTransform.SetParent(parent);
@@ -885,7 +885,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY -= 1;
                                 break;
                             case LaserType.Right:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
@@ -895,7 +895,7 @@ public class LaserBase : LockBase
                                 ReceiveItemX += 1;
                                 break;
                             case LaserType.Left:
-                                cloneObj = GameObject.Instantiate(CrosswiseLaser) as GameObject;
+                                cloneObj = GameObject.Instantiate(CrosswiseLaser);
                                 cloneimage = cloneObj.GetComponent<Image>();
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
