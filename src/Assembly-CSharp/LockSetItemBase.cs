@@ -16,8 +16,7 @@ public class LockSetItemBase : LockBase {
         m_MyKey = new int[m_Triggers.Length];
         for (int i = 0; i < m_MyKey.Length; i++)
         {
-            int value = GameDataManager.GetMissionData(m_OpreationName + "Set" + i, -1);
-            m_MyKey[i] = value;
+            m_MyKey[i] = GameDataManager.GetMissionData(m_OpreationName + "Set" + i, -1);
         }
 
         if (m_CanGet)

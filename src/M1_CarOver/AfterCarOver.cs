@@ -8,7 +8,6 @@ public class AfterCarOver : MonoBehaviour {
     string m_Text;
     public void EyesEnd()
     {
-        Window_Chat Chat = WindowManager.Instance.GetWindow<Window_Chat>(WindowName.Window_Chat);
         Window_Chat.GetWindow().StartChat("2", CharacterDust, true);
 
         Window_Bag Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
@@ -29,8 +28,7 @@ public class AfterCarOver : MonoBehaviour {
         {
             guide01();
         }
-        Window_Chat Win=WindowManager.Instance.GetWindow<Window_Chat>(WindowName.Window_Chat);
-        Win.HideDust();
+        WindowManager.Instance.GetWindow<Window_Chat>(WindowName.Window_Chat).HideDust();
        
     }
 

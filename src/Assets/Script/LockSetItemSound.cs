@@ -28,8 +28,7 @@ public class LockSetItemSound : LockBase
         // 读取进度
         for (int i = 0; i < m_MyKey.Length; i++)
         {
-            int temp = GameDataManager.GetMissionData(m_OpreationName + "Set" + i, -1);
-            m_MyKey[i] = temp;
+            m_MyKey[i] = GameDataManager.GetMissionData(m_OpreationName + "Set" + i, -1);
         }
         // 设置图片
         if (m_CanGet)

@@ -16,8 +16,7 @@ public class LockSetItemAnim : LockBase
 		this.m_MyKey = new int[this.m_Triggers.Length];
 		for (int i = 0; i < this.m_MyKey.Length; i++)
 		{
-			int missionData = GameDataManager.GetMissionData(this.m_OpreationName + "Set" + i, -1);
-			this.m_MyKey[i] = missionData;
+			this.m_MyKey[i] = GameDataManager.GetMissionData(this.m_OpreationName + "Set" + i, -1);
 		}
 		if (this.m_CanGet)
 		{

@@ -39,8 +39,7 @@ public class Window_AlreadyBuyTip : WindowBase
     private Vector2 initPos;
     private void Awake()
     {
-        RectTransform _RectTransform = (RectTransform)transform;
-        initPos = _RectTransform.anchoredPosition;
+        initPos = ((RectTransform)transform).anchoredPosition;
         initPos.y = initPos.y + 50.0f;
         tipPanel = transform.Find("TipsPanel").gameObject;
         firstBuyPanel = transform.Find("FirstBuyPanel").gameObject;

@@ -165,7 +165,6 @@ public class Window_Bag : WindowBase
         if (m_ItemCount > 5)
         {
             m_ScroolRect.movementType = ScrollRect.MovementType.Unrestricted;
-            int y = m_ItemSpacing * (this.m_ItemCount - 5);
         }
 
         if (Floating)
