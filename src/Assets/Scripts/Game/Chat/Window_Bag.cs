@@ -27,7 +27,7 @@ public class Window_Bag : WindowBase
     {
         base.Init(Name);
         this.m_ItemSpacing = (int)((m_BagItemPrefab.transform as RectTransform).sizeDelta.y + m_VerticalTrans.GetComponent<VerticalLayoutGroup>().spacing);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < ItemCount; i++)
             AddItem();
         ResetBagInfo();
     }
@@ -162,7 +162,7 @@ public class Window_Bag : WindowBase
             s = AddItem();
         s.Refresh(Info);
         Sort();
-        if (m_ItemCount > 5)
+        if (m_ItemCount > ItemCount)
         {
             m_ScroolRect.movementType = ScrollRect.MovementType.Unrestricted;
         }
@@ -319,11 +319,11 @@ public class Window_Bag : WindowBase
         GameDataManager.SaveUseBagData(Item.m_Info.m_ItemName);
         m_ItemCount--;
         Item.Clear();
-        if (this.m_ItemCount >= 5)
+        if (this.m_ItemCount >= ItemCount)
         {
             Item.gameObject.SetActive(false);
             this.m_ScroolRect.movementType = ScrollRect.MovementType.Unrestricted;
-            int y = this.m_ItemSpacing * (this.m_ItemCount - 5);
+            int y = this.m_ItemSpacing * (this.m_ItemCount - ItemCount);
             this.m_VerticalTrans.DOKill();
             this.m_VerticalTrans.DOAnchorPosY(y, 0.1f).OnComplete(() =>
             {
