@@ -36,7 +36,7 @@ public class M8Game6 : LockBase
 
     float space;
 
-    int kk;
+    int cloneCount;
 
     Vector2[] BeginPos = new Vector2[20];
 
@@ -55,7 +55,7 @@ public class M8Game6 : LockBase
             BeginPos[i] = m_Triggers[i].rectTransform.anchoredPosition;
         }
 
-        OnTest(LaserType.Down, LaserBeginPos, 6, 0);
+        TraceLaser(LaserType.Down, LaserBeginPos, 6, 0);
         if (GameDataManager.GetOpreationData("LockGame6")==true)
         {
             m_Triggers[0].rectTransform.anchoredPosition = IfSkipPos[0].anchoredPosition;
@@ -121,7 +121,7 @@ public class M8Game6 : LockBase
         {
             Destroy(clone[i]);
         }
-        kk = 0;
+        cloneCount = 0;
         for (int i = 0; i < 7; i++)
             for (int j = 0; j < 7; j++)
                 RayPos[i, j] = false;
@@ -152,7 +152,7 @@ public class M8Game6 : LockBase
                 m_CheckBoard[m_AllItems[i].m_PosX, m_AllItems[i].m_PosY + j] = 1;
         }
    
-        OnTest(LaserType.Down, LaserBeginPos, 6, 0);
+        TraceLaser(LaserType.Down, LaserBeginPos, 6, 0);
     }
 
     public override void LockOpen()
@@ -166,7 +166,7 @@ public class M8Game6 : LockBase
         {
             Destroy(clone[i]);
         }
-        kk = 0;
+        cloneCount = 0;
         for (int i = 0; i < 7; i++)
             for (int j = 0; j < 7; j++)
                 RayPos[i, j] = false;
@@ -197,7 +197,7 @@ public class M8Game6 : LockBase
                 m_CheckBoard[m_AllItems[i].m_PosX, m_AllItems[i].m_PosY + j] = 1;
         }
     
-        OnTest(LaserType.Down, LaserBeginPos, 6, 0);
+        TraceLaser(LaserType.Down, LaserBeginPos, 6, 0);
 
         for (int i = 0; i < SkipImage.Length; i++)
         {
@@ -281,7 +281,7 @@ public class M8Game6 : LockBase
         {
             Destroy(clone[i]);
         }
-        kk = 0;
+        cloneCount = 0;
         if (Item.m_MoveType == 1)
         {
             m_trans.anchoredPosition = new Vector2(m_trans.anchoredPosition.x, Mathf.Clamp(m_trans.anchoredPosition.y + Delta.y, minY, maxY));
@@ -293,20 +293,20 @@ public class M8Game6 : LockBase
         if (Item.m_MoveType == 1)
         {
 
-            float mbegin = m_trans.anchoredPosition.y - m_regionPos.y;
-            if (Mathf.Abs(mbegin) < 10f)
+            float deltaY = m_trans.anchoredPosition.y - m_regionPos.y;
+            if (Mathf.Abs(deltaY) < 10f)
             {
-                mbegin = 0f;
+                deltaY = 0f;
             }
 
             int offset_n;
-            if (mbegin > 0)
+            if (deltaY > 0)
             {
-                offset_n = Mathf.CeilToInt(mbegin / m_GridSize);
+                offset_n = Mathf.CeilToInt(deltaY / m_GridSize);
             }
             else
             {
-                offset_n = Mathf.FloorToInt(mbegin / m_GridSize);
+                offset_n = Mathf.FloorToInt(deltaY / m_GridSize);
             }
             m_regionPos.y += offset_n * m_GridSize;
             m_trans.anchoredPosition = m_regionPos;
@@ -324,10 +324,10 @@ public class M8Game6 : LockBase
             m_Items[CurrentX, Item.m_PosY] = Item;
         }
 
-        OnTest(LaserType.Down, LaserBeginPos, 6, 0);
+        TraceLaser(LaserType.Down, LaserBeginPos, 6, 0);
     }
 
-    private void OnTest(LaserType type, RectTransform currentposition,int x = 0, int y = 0)
+    private void TraceLaser(LaserType type, RectTransform currentposition,int x = 0, int y = 0)
     {
         if (type == LaserType.Down)
         {
@@ -344,8 +344,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x), currentposition.localPosition.y + space);
                         space -= 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         RayPos[x, yy] = true;
                     }
@@ -371,7 +371,7 @@ public class M8Game6 : LockBase
                     {
                         break;
                     }
-                    OnTest(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
+                    TraceLaser(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
 
                     space = 0f;
                     break;
@@ -395,8 +395,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x), currentposition.localPosition.y + space);
                         space += 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         RayPos[x, yy] = true;
                     }
@@ -421,7 +421,7 @@ public class M8Game6 : LockBase
                     {
                         break;
                     }
-                    OnTest(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
+                    TraceLaser(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
 
                     space = 0f;
                     break;
@@ -443,8 +443,8 @@ public class M8Game6 : LockBase
                     cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x + space), currentposition.localPosition.y);
                     space += 60f;
 
-                    clone[kk] = cloneObj;
-                    kk++;
+                    clone[cloneCount] = cloneObj;
+                    cloneCount++;
                 }
                 else
                 {
@@ -456,7 +456,7 @@ public class M8Game6 : LockBase
 
                     SwitchDirection(node);
 
-                    OnTest(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
+                    TraceLaser(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
 
                     space = 0f;
                     break;
@@ -478,8 +478,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x + space), currentposition.localPosition.y);
                         space -= 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         RayPos[xx, y] = true;
                     }
@@ -500,7 +500,7 @@ public class M8Game6 : LockBase
                     {
                         break;
                     }
-                    OnTest(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
+                    TraceLaser(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
 
                     space = 0f;
                     break;
@@ -524,8 +524,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x + space), currentposition.localPosition.y + space);
                         space += 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
                         RayPos[xx, y] = true;
                         y--;
 
@@ -564,8 +564,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x + space), currentposition.localPosition.y + space);
                         space -= 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         space = 0f;
 
@@ -578,8 +578,8 @@ public class M8Game6 : LockBase
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2((node.rect.localPosition.x), node.rect.localPosition.y + space);
 
-                                clone[kk] = cloneObj;
-                                kk++;
+                                clone[cloneCount] = cloneObj;
+                                cloneCount++;
 
                                 space -= 60f;
 
@@ -594,8 +594,8 @@ public class M8Game6 : LockBase
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2((node.rect.localPosition.x), node.rect.localPosition.y + space);
 
-                                clone[kk] = cloneObj;
-                                kk++;
+                                clone[cloneCount] = cloneObj;
+                                cloneCount++;
 
                                 space += 60f;
 
@@ -610,8 +610,8 @@ public class M8Game6 : LockBase
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2((node.rect.localPosition.x + space), node.rect.localPosition.y);
 
-                                clone[kk] = cloneObj;
-                                kk++;
+                                clone[cloneCount] = cloneObj;
+                                cloneCount++;
 
                                 space += 60f;
 
@@ -625,8 +625,8 @@ public class M8Game6 : LockBase
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2((node.rect.localPosition.x + space), node.rect.localPosition.y);
 
-                                clone[kk] = cloneObj;
-                                kk++;
+                                clone[cloneCount] = cloneObj;
+                                cloneCount++;
 
                                 space -= 60f;
 
@@ -671,7 +671,7 @@ public class M8Game6 : LockBase
                         break;
                     }
 
-                    OnTest(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
+                    TraceLaser(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
 
                     space = 0f;
                     break;
@@ -695,8 +695,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x + space), currentposition.localPosition.y - space);
                         space += 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         RayPos[xx, y] = true;
                         y++;
@@ -736,8 +736,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x + space), currentposition.localPosition.y - space);
                         space += 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         space = 0f;
 
@@ -749,7 +749,7 @@ public class M8Game6 : LockBase
                     {
                         break;
                     }
-                    OnTest(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
+                    TraceLaser(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
 
                     space = 0f;
                     break;
@@ -773,8 +773,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x - space), currentposition.localPosition.y + space);
                         space += 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         RayPos[xx, y] = true;
                         y--;
@@ -814,8 +814,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x - space), currentposition.localPosition.y + space);
                         space += 60F;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         space = 0f;
 
@@ -826,7 +826,7 @@ public class M8Game6 : LockBase
                         break;
                     }
 
-                    OnTest(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
+                    TraceLaser(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
 
                     space = 0f;
                     break;
@@ -849,8 +849,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x + space), currentposition.localPosition.y + space);
                         space -= 60f;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
                         RayPos[xx, y] = true;
                         y++;
                         if (xx < 0 || y > (6) || y < 0 || xx > 6)
@@ -888,8 +888,8 @@ public class M8Game6 : LockBase
                         cloneimage.transform.localPosition = new Vector2((currentposition.localPosition.x + space), currentposition.localPosition.y + space);
                         space -= 60F;
 
-                        clone[kk] = cloneObj;
-                        kk++;
+                        clone[cloneCount] = cloneObj;
+                        cloneCount++;
 
                         space = 0f;
 
@@ -900,7 +900,7 @@ public class M8Game6 : LockBase
                         break;
                     }
 
-                    OnTest(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
+                    TraceLaser(node.GetDirection(), node.rect, ReceiveItemX, ReceiveItemY);
 
                     space = 0f;
                     break;
@@ -921,8 +921,8 @@ public class M8Game6 : LockBase
                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                 cloneimage.transform.localPosition = new Vector2((item.rect.localPosition.x), item.rect.localPosition.y + space);
 
-                clone[kk] = cloneObj;
-                kk++;
+                clone[cloneCount] = cloneObj;
+                cloneCount++;
 
                 space -= 60f;
 
@@ -937,8 +937,8 @@ public class M8Game6 : LockBase
                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                 cloneimage.transform.localPosition = new Vector2((item.rect.localPosition.x), item.rect.localPosition.y + space);
 
-                clone[kk] = cloneObj;
-                kk++;
+                clone[cloneCount] = cloneObj;
+                cloneCount++;
 
                 space += 60f;
 
@@ -953,8 +953,8 @@ public class M8Game6 : LockBase
                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                 cloneimage.transform.localPosition = new Vector2((item.rect.localPosition.x + space), item.rect.localPosition.y);
 
-                clone[kk] = cloneObj;
-                kk++;
+                clone[cloneCount] = cloneObj;
+                cloneCount++;
 
                 space += 60f;
 
@@ -968,8 +968,8 @@ public class M8Game6 : LockBase
                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                 cloneimage.transform.localPosition = new Vector2((item.rect.localPosition.x + space), item.rect.localPosition.y);
 
-                clone[kk] = cloneObj;
-                kk++;
+                clone[cloneCount] = cloneObj;
+                cloneCount++;
 
                 space -= 60f;
 

@@ -20,7 +20,7 @@ public class LaserBase : LockBase
     public Transform parent;
     public RectTransform LaserBeginPos;
     float space = 0;
-    int kk = 0;
+    int cloneCount = 0;
     RectTransform m_trans;
     Vector2 m_regionPos;
     float minY;
@@ -29,7 +29,7 @@ public class LaserBase : LockBase
     bool isFirst = true;
     void Start()
     {
-        OnTest(LaserType.Down, LaserBeginPos, 6, 0);
+        TraceLaser(LaserType.Down, LaserBeginPos, 6, 0);
 
     }
 
@@ -167,8 +167,8 @@ public class LaserBase : LockBase
                 {
                     Destroy(clone[i]);
                 }
-                kk = 0;
-                OnTest(LaserType.Down, LaserBeginPos, 6, 0);
+                cloneCount = 0;
+                TraceLaser(LaserType.Down, LaserBeginPos, 6, 0);
 
             }
         }
@@ -180,7 +180,7 @@ public class LaserBase : LockBase
     LaserDragItem TwoWayItem;
     int ReceiveItemX;
     int ReceiveItemY;
-    private void OnTest(LaserType type, RectTransform currentposition, int x = 0, int y = 0)
+    private void TraceLaser(LaserType type, RectTransform currentposition, int x = 0, int y = 0)
     {
         switch (type)
         {
@@ -199,7 +199,7 @@ public class LaserBase : LockBase
                             cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                             cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x, currentposition.localPosition.y + space);
                             space -= 60;
-                            clone[kk++] = cloneObj;
+                            clone[cloneCount++] = cloneObj;
                         }
                         else
                         {
@@ -209,7 +209,7 @@ public class LaserBase : LockBase
                             cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                             cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x, currentposition.localPosition.y + space);
                             space -= 60;
-                            clone[kk++] = cloneObj;
+                            clone[cloneCount++] = cloneObj;
                         }
                     }
                     else
@@ -230,7 +230,7 @@ public class LaserBase : LockBase
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                     cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                    clone[kk++] = cloneObj;
+                                    clone[cloneCount++] = cloneObj;
                                     space -= 60;
                                     ReceiveItemY += 1;
                                     break;
@@ -241,7 +241,7 @@ public class LaserBase : LockBase
                                     cloneimage.rectTransform.Rotate(0, 0, 180);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                     cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                    clone[kk++] = cloneObj;
+                                    clone[cloneCount++] = cloneObj;
                                     space += 60;
                                     ReceiveItemY -= 1;
                                     break;
@@ -251,7 +251,7 @@ public class LaserBase : LockBase
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                     cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                    clone[kk++] = cloneObj;
+                                    clone[cloneCount++] = cloneObj;
                                     space += 60;
                                     ReceiveItemX += 1;
                                     break;
@@ -261,7 +261,7 @@ public class LaserBase : LockBase
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                     cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                    clone[kk++] = cloneObj;
+                                    clone[cloneCount++] = cloneObj;
                                     space -= 60;
                                     ReceiveItemX -= 1;
                                     break;
@@ -296,7 +296,7 @@ public class LaserBase : LockBase
                                     ReceiveItemY += 1;
                                     break;
                             }
-                            OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
+                            TraceLaser(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                             space = 0;
                             return;
                         }
@@ -313,7 +313,7 @@ public class LaserBase : LockBase
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                     cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                    clone[kk++] = cloneObj;
+                                    clone[cloneCount++] = cloneObj;
                                     space -= 60;
                                     ReceiveItemY += 1;
                                     break;
@@ -324,7 +324,7 @@ public class LaserBase : LockBase
                                     cloneimage.rectTransform.Rotate(0, 0, 180);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                     cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                    clone[kk++] = cloneObj;
+                                    clone[cloneCount++] = cloneObj;
                                     space += 60;
                                     ReceiveItemY -= 1;
                                     break;
@@ -334,7 +334,7 @@ public class LaserBase : LockBase
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                     cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                    clone[kk++] = cloneObj;
+                                    clone[cloneCount++] = cloneObj;
                                     space += 60;
                                     ReceiveItemX += 1;
                                     break;
@@ -344,7 +344,7 @@ public class LaserBase : LockBase
                                     cloneimage.rectTransform.SetParent(parent);
                                     cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                     cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                    clone[kk++] = cloneObj;
+                                    clone[cloneCount++] = cloneObj;
                                     space -= 60;
                                     ReceiveItemX -= 1;
                                     break;
@@ -380,7 +380,7 @@ public class LaserBase : LockBase
                                     ReceiveItemY += 1;
                                     break;
                             }
-                            OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
+                            TraceLaser(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                             space = 0;
                             return; ;
                         }
@@ -399,7 +399,7 @@ public class LaserBase : LockBase
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                         cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x, currentposition.localPosition.y + space);
                         space += 60;
-                        clone[kk++] = cloneObj;
+                        clone[cloneCount++] = cloneObj;
                     }
                     else
                     {
@@ -418,7 +418,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemY += 1;
                                 break;
@@ -429,7 +429,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemY -= 1;
                                 break;
@@ -439,7 +439,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemX += 1;
                                 break;
@@ -449,7 +449,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemX -= 1;
                                 break;
@@ -485,7 +485,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                         }
-                        OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
+                        TraceLaser(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                         space = 0;
                         return; ;
                     }
@@ -502,7 +502,7 @@ public class LaserBase : LockBase
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                         cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x + space, currentposition.localPosition.y);
                         space -= 60;
-                        clone[kk++] = cloneObj;
+                        clone[cloneCount++] = cloneObj;
                     }
                     else
                     {
@@ -520,7 +520,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemY += 1;
                                 break;
@@ -531,7 +531,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemY -= 1;
                                 break;
@@ -541,7 +541,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemX += 1;
                                 break;
@@ -551,7 +551,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemX -= 1;
                                 break;
@@ -587,16 +587,16 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                         }
-                        OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
+                        TraceLaser(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                         space = 0;
                         return;
                     }
                 }
                 break;
             case LaserType.RightUp:
-                for (int ruy = x; ruy < 7; ruy++)
+                for (int xx = x; xx < 7; xx++)
                 {
-                    if (m_Items[ruy, y] == null)
+                    if (m_Items[xx, y] == null)
                     {
                         cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
@@ -605,9 +605,9 @@ public class LaserBase : LockBase
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                         cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x + space, currentposition.localPosition.y + space);
                         space += 60;
-                        clone[kk++] = cloneObj;
+                        clone[cloneCount++] = cloneObj;
                         y -= 1;
-                        if (ruy < 0 || y < 0)
+                        if (xx < 0 || y < 0)
                             break;
                         else
                         {
@@ -624,10 +624,10 @@ public class LaserBase : LockBase
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                         cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x + space, currentposition.localPosition.y + space);
                         space -= 60;
-                        clone[kk++] = cloneObj;
-                        LaserDragItem item = m_Items[ruy, y];
+                        clone[cloneCount++] = cloneObj;
+                        LaserDragItem item = m_Items[xx, y];
                         space = 0;
-                        ReceiveItemX = ruy;
+                        ReceiveItemX = xx;
                         ReceiveItemY = y;
                         switch (item.GetDirection())
                         {
@@ -637,7 +637,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemY += 1;
                                 break;
@@ -648,7 +648,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemY -= 1;
                                 break;
@@ -658,7 +658,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemX += 1;
                                 break;
@@ -668,7 +668,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemX -= 1;
                                 break;
@@ -704,16 +704,16 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                         }
-                        OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
+                        TraceLaser(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                         space = 0;
                         return;
                     }
                 }
                 break;
             case LaserType.LeftUp:
-                for (int luy = x; luy >= 0; luy--)
+                for (int xx = x; xx >= 0; xx--)
                 {
-                    if (m_Items[luy, y] == null)
+                    if (m_Items[xx, y] == null)
                     {
                         cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
@@ -722,9 +722,9 @@ public class LaserBase : LockBase
                         cloneimage.rectTransform.Rotate(0, 0, -90);
                         cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x - space, currentposition.localPosition.y + space);
                         space += 60;
-                        clone[kk++] = cloneObj;
+                        clone[cloneCount++] = cloneObj;
                         y -= 1;
-                        if (luy < 0 || y < 0)
+                        if (xx < 0 || y < 0)
                             break;
                         else
                         {
@@ -741,10 +741,10 @@ public class LaserBase : LockBase
                         cloneimage.rectTransform.Rotate(0, 0, -90);
                         cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x - space, currentposition.localPosition.y + space);
                         space += 60;
-                        clone[kk++] = cloneObj;
-                        LaserDragItem item = m_Items[luy, y];
+                        clone[cloneCount++] = cloneObj;
+                        LaserDragItem item = m_Items[xx, y];
                         space = 0;
-                        ReceiveItemX = luy;
+                        ReceiveItemX = xx;
                         ReceiveItemY = y;
                         switch (item.GetDirection())
                         {
@@ -754,7 +754,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemY += 1;
                                 break;
@@ -765,7 +765,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemY -= 1;
                                 break;
@@ -775,7 +775,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemX += 1;
                                 break;
@@ -785,7 +785,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemX -= 1;
                                 break;
@@ -821,16 +821,16 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                         }
-                        OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
+                        TraceLaser(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                         space = 0;
                         return;
                     }
                 }
                 break;
             case LaserType.LeftDown:
-                for (int ldy = x; ldy >= 0; ldy--)
+                for (int xx = x; xx >= 0; xx--)
                 {
-                    if (m_Items[ldy, y] == null)
+                    if (m_Items[xx, y] == null)
                     {
                         cloneObj = GameObject.Instantiate(SlantLaser);
                         cloneimage = cloneObj.GetComponent<Image>();
@@ -838,9 +838,9 @@ public class LaserBase : LockBase
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                         cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x + space, currentposition.localPosition.y + space);
                         space -= 60;
-                        clone[kk++] = cloneObj;
+                        clone[cloneCount++] = cloneObj;
                         y += 1;
-                        if (ldy < 0 || y > 6)
+                        if (xx < 0 || y > 6)
                             break;
                         else
                         {
@@ -856,10 +856,10 @@ public class LaserBase : LockBase
                         cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                         cloneimage.transform.localPosition = new Vector2(currentposition.localPosition.x + space, currentposition.localPosition.y + space);
                         space -= 60;
-                        clone[kk++] = cloneObj;
-                        LaserDragItem item = m_Items[ldy, y];
+                        clone[cloneCount++] = cloneObj;
+                        LaserDragItem item = m_Items[xx, y];
                         space = 0;
-                        ReceiveItemX = ldy;
+                        ReceiveItemX = xx;
                         ReceiveItemY = y;
                         switch (item.GetDirection())
                         {
@@ -869,7 +869,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemY += 1;
                                 break;
@@ -880,7 +880,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x, item.rect.localPosition.y + space);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemY -= 1;
                                 break;
@@ -890,7 +890,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space += 60;
                                 ReceiveItemX += 1;
                                 break;
@@ -900,7 +900,7 @@ public class LaserBase : LockBase
                                 cloneimage.rectTransform.SetParent(parent);
                                 cloneimage.rectTransform.localScale = LaserBeginPos.localScale;
                                 cloneimage.transform.localPosition = new Vector2(item.rect.localPosition.x + space, item.rect.localPosition.y);
-                                clone[kk++] = cloneObj;
+                                clone[cloneCount++] = cloneObj;
                                 space -= 60;
                                 ReceiveItemX -= 1;
                                 break;
@@ -934,7 +934,7 @@ public class LaserBase : LockBase
                                 ReceiveItemY += 1;
                                 break;
                         }
-                        OnTest(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
+                        TraceLaser(item.GetDirection(), item.rect, ReceiveItemX, ReceiveItemY);
                         space = 0;
                         return;
                     }
@@ -949,7 +949,7 @@ public class LaserBase : LockBase
             if (!TwoWayItem.IsGetType)
             {
                 TwoWayItem.IsGetType = !TwoWayItem.IsGetType;
-                OnTest(TwoWayItem.GetDirection(), TwoWayItem.rect, TwoWayItem.m_PosX, TwoWayItem.m_PosY);
+                TraceLaser(TwoWayItem.GetDirection(), TwoWayItem.rect, TwoWayItem.m_PosX, TwoWayItem.m_PosY);
             }
         }
     }
