@@ -53,36 +53,36 @@ public class LockSetItemBase : LockBase {
                 return;
 
             string itemName = m_Bag.m_SelectedItem.m_Info.m_ItemName;
-            int rightIndex = 0;
-            bool isTrue = false;
+            int itemIndex = 0;
+            bool found = false;
             for (int i = 0; i < m_ItemNames.Length; i++)
             {
                 if (m_ItemNames[i] == itemName)
                 {
-                    rightIndex = i;
-                    isTrue = true;
+                    itemIndex = i;
+                    found = true;
                     break;
                 }
             }
 
-            if (!isTrue)
+            if (!found)
                 return;
 
             if (m_CanGet)
             {
-                m_Triggers[index].sprite = m_ItemSprites[rightIndex];
+                m_Triggers[index].sprite = m_ItemSprites[itemIndex];
                 m_Triggers[index].SetNativeSize();
                 m_Triggers[index].Show();    
             }
             else
             {
-                if (rightIndex != index)
+                if (itemIndex != index)
                     return;
                 m_Triggers[index].Show(false);
             }
-            GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, rightIndex.ToString());
+            GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, itemIndex.ToString());
             m_Bag.UseItem(true);
-            m_MyKey[index] = rightIndex;
+            m_MyKey[index] = itemIndex;
 
             for (int i = 0; i < m_MyKey.Length; i++)
             {
@@ -94,7 +94,7 @@ public class LockSetItemBase : LockBase {
             {
                 OpenDoor.Play();
             }
-            StartCoroutine(lockOpen());
+            StartCoroutine(DelayLockOpen());
         }
         else
         {
@@ -106,7 +106,7 @@ public class LockSetItemBase : LockBase {
         }
     }
     
-    IEnumerator lockOpen()
+    IEnumerator DelayLockOpen()
     {
         yield return new WaitForSeconds(1);
         LockOpen();

@@ -74,18 +74,18 @@ public class LockSetItemSound : LockBase
             {
                 return;
             }
-            string name = m_Bag.m_SelectedItem.m_Info.m_ItemName;
+            string itemName = m_Bag.m_SelectedItem.m_Info.m_ItemName;
             int i = 0;
-            bool can = false;
+            bool found = false;
             for (; i < m_ItemNames.Length; i++)
             {
-                if (m_ItemNames[i] == name)
+                if (m_ItemNames[i] == itemName)
                 {
-                    can = true;
+                    found = true;
                     break;
                 }
             }
-            if (!can)
+            if (!found)
             {
                 return;
             }

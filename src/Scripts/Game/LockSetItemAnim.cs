@@ -56,38 +56,38 @@ public class LockSetItemAnim : LockBase
 				return;
 			}
 			string itemName = this.m_Bag.m_SelectedItem.m_Info.m_ItemName;
-			int num = 0;
-			bool flag = false;
-			while (num < this.m_ItemNames.Length)
+			int itemIndex = 0;
+			bool found = false;
+			while (itemIndex < this.m_ItemNames.Length)
 			{
-				if (this.m_ItemNames[num] == itemName)
+				if (this.m_ItemNames[itemIndex] == itemName)
 				{
-					flag = true;
+					found = true;
 					break;
 				}
-				num++;
+				itemIndex++;
 			}
-			if (!flag)
+			if (!found)
 			{
 				return;
 			}
 			if (this.m_CanGet)
 			{
-				this.m_Triggers[index].sprite = this.m_ItemSprites[num];
+				this.m_Triggers[index].sprite = this.m_ItemSprites[itemIndex];
 				this.m_Triggers[index].SetNativeSize();
 				this.m_Triggers[index].Show(true);
 			}
 			else
 			{
-				if (num != index)
+				if (itemIndex != index)
 				{
 					return;
 				}
 				this.m_Triggers[index].Show(false);
 			}
-			GameDataManager.SaveMissionData(this.m_OpreationName + "Set" + index, num.ToString());
+			GameDataManager.SaveMissionData(this.m_OpreationName + "Set" + index, itemIndex.ToString());
 			this.m_Bag.UseItem(true);
-			this.m_MyKey[index] = num;
+			this.m_MyKey[index] = itemIndex;
 			for (int i = 0; i < this.m_MyKey.Length; i++)
 			{
 				if (this.m_MyKey[i] != i)

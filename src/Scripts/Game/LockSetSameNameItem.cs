@@ -40,21 +40,21 @@ public class LockSetSameNameItem : LockBase
 	{
 		if (GameDataManager.GetOpreationData("OpenM5box2Set1"))
 		{
-			this.x++;
+			this.m_SetCount++;
 		}
 		if (GameDataManager.GetOpreationData("OpenM5box2Set2"))
 		{
-			this.x++;
+			this.m_SetCount++;
 		}
 		if (GameDataManager.GetOpreationData("OpenM5box2Set3"))
 		{
-			this.x++;
+			this.m_SetCount++;
 		}
 		if (GameDataManager.GetOpreationData("OpenM5box2Set0"))
 		{
-			this.x++;
+			this.m_SetCount++;
 		}
-		if (this.x < 4)
+		if (this.m_SetCount < 4)
 		{
 			return;
 		}
@@ -74,37 +74,37 @@ public class LockSetSameNameItem : LockBase
 				return;
 			}
 			string itemName = this.m_Bag.m_SelectedItem.m_Info.m_ItemName;
-			int num = 0;
-			bool flag = false;
-			while (num < this.m_ItemNames.Length)
+			int itemIndex = 0;
+			bool found = false;
+			while (itemIndex < this.m_ItemNames.Length)
 			{
-				if (this.m_ItemNames[num] == itemName)
+				if (this.m_ItemNames[itemIndex] == itemName)
 				{
-					flag = true;
+					found = true;
 					break;
 				}
-				num++;
+				itemIndex++;
 			}
-			if (!flag)
+			if (!found)
 			{
 				return;
 			}
 			if (this.m_CanGet)
 			{
-				this.m_Triggers[index].sprite = this.m_ItemSprites[num];
+				this.m_Triggers[index].sprite = this.m_ItemSprites[itemIndex];
 				this.m_Triggers[index].SetNativeSize();
 				this.m_Triggers[index].Show(true);
-				GameDataManager.SaveMissionData(this.m_OpreationName + "Set" + index, num.ToString());
+				GameDataManager.SaveMissionData(this.m_OpreationName + "Set" + index, itemIndex.ToString());
 				this.m_Bag.UseItem(true);
-				this.m_MyKey[index] = num;
+				this.m_MyKey[index] = itemIndex;
 			}
 			else
 			{
 				GameDataManager.SaveOperationData(this.m_OpreationName + "Set" + index);
 				this.m_Bag.UseItem(true);
 				this.m_Triggers[index].Show(false);
-				this.x++;
-				if (this.x < 4)
+				this.m_SetCount++;
+				if (this.m_SetCount < 4)
 				{
 					return;
 				}
@@ -143,5 +143,5 @@ public class LockSetSameNameItem : LockBase
 
 	private Window_Bag m_Bag;
 
-	private int x;
+	private int m_SetCount;
 }

@@ -58,35 +58,35 @@ public class M9SetItem : LockBase
 		{
 			if (m_Bag.m_SelectedItem == null)
 				return;
-			string key = m_Bag.m_SelectedItem.m_Info.m_ItemName;
-			int isCanIndex = 0;
-			bool isCan = false;
-			for (; isCanIndex < m_ItemNames.Length; isCanIndex++)
+			string itemName = m_Bag.m_SelectedItem.m_Info.m_ItemName;
+			int itemIndex = 0;
+			bool found = false;
+			for (; itemIndex < m_ItemNames.Length; itemIndex++)
 			{
-				if (m_ItemNames[isCanIndex] == key)
+				if (m_ItemNames[itemIndex] == itemName)
 				{
-					isCan = true;
+					found = true;
 					break;
 				}
 			}
-			if (!isCan)
+			if (!found)
 				return;
 			if (m_CanGet)
 			{
-				m_Triggers[index].sprite = m_ItemSprites[isCanIndex];
+				m_Triggers[index].sprite = m_ItemSprites[itemIndex];
 				m_Triggers[index].SetNativeSize();
 				m_Triggers[index].Show();
 			}
 			else
 			{
-				if (isCanIndex != index)
+				if (itemIndex != index)
 					return;
 				m_Triggers[index].Show(false);
 			}
 
-			GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, isCanIndex.ToString());
+			GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, itemIndex.ToString());
 			m_Bag.UseItem();
-			m_MyKey[index] = isCanIndex;
+			m_MyKey[index] = itemIndex;
 
 			for (int i = 0; i < m_MyKey.Length; i++)
 			{
@@ -98,19 +98,19 @@ public class M9SetItem : LockBase
             {
                 OpenDoor.Play();
             }
-            StartCoroutine(lockOpen());
+            StartCoroutine(DelayLockOpen());
             
 		}
 		else
 		{
-			var t = GameDataManager.GetItemInfo(m_ItemNames[m_MyKey[index]]);
-			m_Bag.GetItem(t);
+			var itemInfo = GameDataManager.GetItemInfo(m_ItemNames[m_MyKey[index]]);
+			m_Bag.GetItem(itemInfo);
 			GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, "-1");
 			m_MyKey[index] = -1;
 			m_Triggers[index].Hide();
 		}
 	}
-    IEnumerator lockOpen()
+    IEnumerator DelayLockOpen()
     {
         yield return new WaitForSeconds(1);
         LockOpen();
