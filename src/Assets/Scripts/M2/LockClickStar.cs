@@ -9,9 +9,9 @@ public class LockClickStar : LockBase
     public Image[] clickHalo;
     public Image StarHalo;
 
-    int endNumber;
-    int ordertrue;
-    bool isWrong;
+    int clickCount;
+    int correctCount;
+    bool isPlaying;
 
     public RectTransform Dagger;
     int frameIndex = 1;
@@ -24,7 +24,7 @@ public class LockClickStar : LockBase
     }
     public void StarGameInit()
     {
-        if (!isWrong)
+        if (!isPlaying)
         {
             for (int i = 0; i < m_Triggers.Length; i++)
             {
@@ -32,9 +32,9 @@ public class LockClickStar : LockBase
                 m_Triggers[i].raycastTarget = true;
                 m_Triggers[i].sprite = SpriteFrames[0];
             }
-            ordertrue = 0;
+            correctCount = 0;
             frameIndex = 1;
-            isWrong = true;
+            isPlaying = true;
         }
     }
 
@@ -45,11 +45,11 @@ public class LockClickStar : LockBase
             clickHalo[index].Visiable();
             if (m_Triggers[0].sprite == SpriteFrames[0])
             {
-                ordertrue++;
+                correctCount++;
             }
             if (m_Triggers[0].sprite == SpriteFrames[3])
             {
-                ordertrue++;
+                correctCount++;
             }
 
             StartCoroutine(ImageReplace());
@@ -64,7 +64,7 @@ public class LockClickStar : LockBase
             clickHalo[index].Visiable();
             if (m_Triggers[1].sprite == SpriteFrames[4])
             {
-                ordertrue++;
+                correctCount++;
             }
             StartCoroutine(ImageReplace());
 
@@ -89,7 +89,7 @@ public class LockClickStar : LockBase
             clickHalo[index].Visiable();
             if (m_Triggers[3].sprite == SpriteFrames[2])
             {
-                ordertrue++;
+                correctCount++;
             }
             StartCoroutine(ImageReplace());
 
@@ -103,7 +103,7 @@ public class LockClickStar : LockBase
             clickHalo[index].Visiable();
             if (m_Triggers[4].sprite == SpriteFrames[1])
             {
-                ordertrue++;
+                correctCount++;
             
             }
             StartCoroutine(ImageReplace());
@@ -114,7 +114,7 @@ public class LockClickStar : LockBase
             });
         }
 
-        if (ordertrue == SpriteFrames.Length)
+        if (correctCount == SpriteFrames.Length)
         {
             SoundManager.Instance.PlayEffect(SoundName.daggerLoose);
 
@@ -129,17 +129,17 @@ public class LockClickStar : LockBase
         }
         else
         {
-            endNumber++;
+            clickCount++;
 
-            if (endNumber == 5)
+            if (clickCount == 5)
             {
                 for (int j = 0; j < 5; j++)
                 {
                     m_Triggers[j].Hide();
                     m_Triggers[j].raycastTarget = false;
                 }
-                isWrong = false;
-                endNumber = 0;
+                isPlaying = false;
+                clickCount = 0;
                 Window_Chat.GetWindow().StartChat("25");
             }
         }

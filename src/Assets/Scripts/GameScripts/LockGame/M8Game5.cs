@@ -98,23 +98,23 @@ public class M8Game5 : LockBase
         }
         else if (index < SizeX + SizeY)
         {
-            var X_Size = (index % SizeX) * SizeX;
+            var rowStart = (index % SizeX) * SizeX;
 
-            CheckSprite = MoveImage[X_Size].sprite;
-            MoveImage[X_Size].sprite = MoveImage[X_Size + 1].sprite;
-            MoveImage[X_Size + 1].sprite = MoveImage[X_Size + 2].sprite;
-            MoveImage[X_Size + 2].sprite = MoveImage[X_Size + 3].sprite;
-            MoveImage[X_Size + 3].sprite = CheckSprite;
+            CheckSprite = MoveImage[rowStart].sprite;
+            MoveImage[rowStart].sprite = MoveImage[rowStart + 1].sprite;
+            MoveImage[rowStart + 1].sprite = MoveImage[rowStart + 2].sprite;
+            MoveImage[rowStart + 2].sprite = MoveImage[rowStart + 3].sprite;
+            MoveImage[rowStart + 3].sprite = CheckSprite;
         }
         else if (index < SizeX + SizeY * 2)
         {
-            var X_Size = (index % SizeX) * SizeX;
+            var rowStart = (index % SizeX) * SizeX;
 
-            CheckSprite = MoveImage[X_Size + 3].sprite;
-            MoveImage[X_Size + 3].sprite = MoveImage[X_Size + 2].sprite;
-            MoveImage[X_Size + 2].sprite = MoveImage[X_Size + 1].sprite;
-            MoveImage[X_Size + 1].sprite = MoveImage[X_Size].sprite;
-            MoveImage[X_Size].sprite = CheckSprite;
+            CheckSprite = MoveImage[rowStart + 3].sprite;
+            MoveImage[rowStart + 3].sprite = MoveImage[rowStart + 2].sprite;
+            MoveImage[rowStart + 2].sprite = MoveImage[rowStart + 1].sprite;
+            MoveImage[rowStart + 1].sprite = MoveImage[rowStart].sprite;
+            MoveImage[rowStart].sprite = CheckSprite;
         }
         else
         {

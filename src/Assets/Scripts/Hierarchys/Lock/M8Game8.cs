@@ -8,15 +8,15 @@ public class M8Game8 : LockBase
     private int Beforeindex;
     private Vector2[] BeginPos = new Vector2[18];
     private Vector2 NullPosition;
-    private int isChange = 0;
+    private int clickCount = 0;
     private int BeforeKey;
     private int MidKey;
     public int[] beginKey;
     public int[] key;
     public int[] TrueKey;
     public Image[] ShowImage;
-    private float value = 0.6f;
-    private Color grey2;
+    private float greyValue = 0.6f;
+    private Color grey;
 
     void Start()
     {
@@ -50,24 +50,24 @@ public class M8Game8 : LockBase
             key[i] = beginKey[i];
         }
         m_Triggers[Beforeindex].GetComponent<Image>().color = Color.white;
-        isChange = 0;
+        clickCount = 0;
     }
     public override void Btn_TriggerClick(int index)
     {
-        grey2.r = value;
-        grey2.g = value;
-        grey2.b = value;
-        grey2.a = 1;
+        grey.r = greyValue;
+        grey.g = greyValue;
+        grey.b = greyValue;
+        grey.a = 1;
 
-        isChange++;
-        if (isChange % 2 == 1)
+        clickCount++;
+        if (clickCount % 2 == 1)
         {
-            m_Triggers[index].GetComponent<Image>().color = grey2;
+            m_Triggers[index].GetComponent<Image>().color = grey;
             Beforeindex = index;
             beforePosition = m_Triggers[index].rectTransform.position;
             BeforeKey = index;
         }
-        else if (isChange % 2 == 0)
+        else if (clickCount % 2 == 0)
         {
             m_Triggers[Beforeindex].GetComponent<Image>().color = Color.white;
             NullPosition = m_Triggers[index].rectTransform.position;
