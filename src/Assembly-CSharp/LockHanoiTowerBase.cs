@@ -33,11 +33,11 @@ public class LockHanoiTowerBase : LockBase
     protected override void CloseInit()
     {
         m_Trans = GetComponent<RectTransform>();
-        Vector2 sclae = UIRoot.Instance.transform.localScale;
+        Vector2 scale = UIRoot.Instance.transform.localScale;
         for (int i = 0; i < m_Infos.Length; i++)
         {
             Vector2 pos = m_Infos[i].m_VerticalLayout.transform.position;
-            Vector2 offSet = new Vector2(m_Infos[i].m_VerticalLayout.sizeDelta.x * sclae.x * 0.5f, m_Infos[i].m_VerticalLayout.sizeDelta.y * sclae.y * 0.75f);
+            Vector2 offSet = new Vector2(m_Infos[i].m_VerticalLayout.sizeDelta.x * scale.x * 0.5f, m_Infos[i].m_VerticalLayout.sizeDelta.y * scale.y * 0.75f);
             m_Infos[i].m_MinPos = pos - offSet;
             m_Infos[i].m_MaxPos = pos + offSet;
             for (int j = 0; j < m_Infos[i].m_MyKey.Count; j++)

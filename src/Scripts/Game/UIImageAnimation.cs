@@ -13,10 +13,10 @@ public class UIImageAnimation : MonoBehaviour
 
     public void play()
     {
-        StartCoroutine(Play());
+        StartCoroutine(PlayFrames());
     }
 
-    private IEnumerator Play()
+    private IEnumerator PlayFrames()
     {
         Image image = GetComponent<Image>();
         do

@@ -7,7 +7,7 @@ public class GearCollision1 : MonoBehaviour
     public Image Axis;
     //是否转动
     public bool isColl;
-    void OnCollisionEnter2D(Collision2D cod)
+    void OnCollisionEnter2D(Collision2D collision)
     {
         if (!isColl)//设置为最终的角度
         {

@@ -10,27 +10,27 @@ public class ComponentCursorMove : MonoBehaviour
     private void Awake()
     {
         m_Trans = GetComponent<RectTransform>();
-        var level = m_Trans.anchoredPosition;
+        var targetPos = m_Trans.anchoredPosition;
         switch (m_Direction)
         {
             case CursorDirection.Down:
-                level.y -= 10;
+                targetPos.y -= 10;
                 break;
             case CursorDirection.Up:
-                level.y += 10;
+                targetPos.y += 10;
                 break;
             case CursorDirection.Left:
-                level.x -= 10;
+                targetPos.x -= 10;
                 break;
             case CursorDirection.Right:
-                level.x += 10;
+                targetPos.x += 10;
                 break;
             case CursorDirection.LeftDown:
-                level.x -= 10;
-                level.y -= 10;
+                targetPos.x -= 10;
+                targetPos.y -= 10;
                 break;
         }
-        m_Trans.DOAnchorPos(level, 0.5f).SetLoops(-1, LoopType.Yoyo).SetAutoKill(false);
+        m_Trans.DOAnchorPos(targetPos, 0.5f).SetLoops(-1, LoopType.Yoyo).SetAutoKill(false);
     }
     private void OnEnable()
     {

@@ -383,8 +383,8 @@ public static class GameDataManager
             {
                 MissonDic.Add(Key, "1");
             }
-            string MissionDic = JsonUtility.ToJson(new SerializationDictionary<string, string>(MissonDic));
-            FileManager.WriteFile(missionName.ToString(), MissionDic);
+            string MissionJson = JsonUtility.ToJson(new SerializationDictionary<string, string>(MissonDic));
+            FileManager.WriteFile(missionName.ToString(), MissionJson);
         }
 
     }
@@ -418,8 +418,8 @@ public static class GameDataManager
         {
             m_MissionDic.Add(Key, value);
         }
-        string MissionDic = JsonUtility.ToJson(new SerializationDictionary<string, string>(m_MissionDic));
-        FileManager.WriteFile("Misssion", MissionDic);
+        string MissionJson = JsonUtility.ToJson(new SerializationDictionary<string, string>(m_MissionDic));
+        FileManager.WriteFile("Misssion", MissionJson);
     }
 
     public static bool GetOpreationData(string Key)
@@ -442,9 +442,9 @@ public static class GameDataManager
         {
             m_MissionDic.Add(Key, "1");
         }
-        string MissionDic = JsonUtility.ToJson(new SerializationDictionary<string, string>(m_MissionDic));
+        string MissionJson = JsonUtility.ToJson(new SerializationDictionary<string, string>(m_MissionDic));
         SaveTime = true;
-        FileManager.WriteFile("Misssion", MissionDic);
+        FileManager.WriteFile("Misssion", MissionJson);
     }
     #endregion
 
@@ -483,8 +483,8 @@ public static class GameDataManager
                 data = JsonUtility.FromJson<TipData>(textAsset.text);
                 if (data != null)
                 {
-                    string tipData = JsonUtility.ToJson(data);
-                    FileManager.WriteFile("TipConsume", tipData);
+                    string tipJson = JsonUtility.ToJson(data);
+                    FileManager.WriteFile("TipConsume", tipJson);
                 }
             }
         }

@@ -211,7 +211,7 @@ public class Window_Start : WindowBase
 
     public void Btn_DeleteInfos()
     {
-        bool a = GameDataManager.IsOpenSound;
+        bool isOpenSound = GameDataManager.IsOpenSound;
 
         FileManager.DeleteFile("BagData");
         FileManager.DeleteFile("Misssion");
@@ -220,7 +220,7 @@ public class Window_Start : WindowBase
         GameDataManager.m_SettingDic.Remove("Mission1Finish");
         GameDataManager.HasEndGame = false;
         MissionManager.Instance.ClearAll();
-        GameDataManager.IsOpenSound = a;
+        GameDataManager.IsOpenSound = isOpenSound;
         GameDataManager.LastMission = 0;
 
         PanelGameOver.SetActive(false);

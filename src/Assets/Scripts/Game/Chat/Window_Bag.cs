@@ -292,26 +292,26 @@ public class Window_Bag : WindowBase
     private Stack<Image> m_FloatingImageStack = new Stack<Image>();
     private void FloatingImage(BagItem Item)
     {
-        Image iamge;
+        Image image;
         if (this.m_FloatingImageStack.Count > 0)
         {
-            iamge = this.m_FloatingImageStack.Pop();
+            image = this.m_FloatingImageStack.Pop();
         }
         else
         {
-            iamge = new GameObject("Floating", typeof(Image)).GetComponent<Image>();
-            iamge.raycastTarget = false;
-            iamge.transform.SetParent(this.transform, false);
+            image = new GameObject("Floating", typeof(Image)).GetComponent<Image>();
+            image.raycastTarget = false;
+            image.transform.SetParent(this.transform, false);
         }
-        iamge.sprite = Item.m_Info.m_Sprite;
-        iamge.enabled = true;
-        RectTransform rect = iamge.rectTransform;
+        image.sprite = Item.m_Info.m_Sprite;
+        image.enabled = true;
+        RectTransform rect = image.rectTransform;
         rect.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         rect.DOMove(Item.m_IconTrans.position, 0.4f).OnComplete(() =>
         {
             Item.m_Icon.enabled = true;
-            iamge.enabled = false;
-            this.m_FloatingImageStack.Push(iamge);
+            image.enabled = false;
+            this.m_FloatingImageStack.Push(image);
         });
     }
     private void RemoveItem(BagItem Item)
