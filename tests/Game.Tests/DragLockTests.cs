@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Puzzle locks part 2 (drag, board and story locks), each built in the started mission and opened as a pop
+/// Drag, board and story locks, each built in the started mission and opened as a pop
 /// </summary>
 public class DragLockTests : GameTest
 {
